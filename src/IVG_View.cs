@@ -39,6 +39,9 @@ namespace Interior_View_Generator
 
             
         }
+        public IVG_VIEW(View revitView, string roomNumber, string roomName, IVG_ViewType IVGviewType, bool newRow, ElementId roomElementId)
+            : this(revitView, roomNumber, roomName, IVGviewType, newRow, 0, roomElementId) { }
+
         private void SetCropBoxDimensions(View view)
         {
             BoundingBoxXYZ cropBox = view.CropBox;

@@ -1753,7 +1753,7 @@ namespace Interior_View_Generator
                         CropElevationViewToSegment(elev, c, room, doc);
 
                         // Set View Template and Name
-                        elev.ViewTemplateId = creationType.ViewTemplate.Id;
+                        elev.ViewTemplateId = creationType.ViewTemplate?.Id ?? ElementId.InvalidElementId;
                         string roomNumber = room.get_Parameter(BuiltInParameter.ROOM_NUMBER).AsString();
                         string roomName = room.get_Parameter(BuiltInParameter.ROOM_NAME).AsString();
                         string roomInitials = GetRoomInitials(roomName);
@@ -2324,8 +2324,8 @@ namespace Interior_View_Generator
             string roomName = room.get_Parameter(BuiltInParameter.ROOM_NAME).AsString();
 
             // Choose the plan family and view type setting
-            ViewFamily targetViewFamily = (creationType.ViewType == ViewType.FloorPlan) ? ViewFamily.FloorPlan : ViewFamily.CeilingPlan;
-            string planType = (creationType.ViewType == ViewType.FloorPlan)
+            ViewFamily targetViewFamily = (creationType.ViewType == IVG_ViewType.Floor_Plan) ? ViewFamily.FloorPlan : ViewFamily.CeilingPlan;
+            string planType = (creationType.ViewType == IVG_ViewType.Floor_Plan)
         ? Interior_View_Generator.Properties.Settings.Default.FP_ViewType
         : Interior_View_Generator.Properties.Settings.Default.CP_ViewType;
 
@@ -2780,7 +2780,7 @@ namespace Interior_View_Generator
                     // Shrink semantic sheet space
                     IVG_Parameters.Sheet_Space_End = new XYZ(
                         IVG_Parameters.Sheet_Space_End.X - IVG_Parameters.Paper_Offset_Right,
-                        IVG_Parameters.Sheet_Space_End.Y - IVG_Parameters.Paper_Offset_Top,
+                        IVG_Parameters.Sheet_Space_End.Y + IVG_Parameters.Paper_Offset_Bottom,
                         IVG_Parameters.Sheet_Space_End.Z);
                     break;
 
@@ -2799,7 +2799,7 @@ namespace Interior_View_Generator
                     // Adjust the view placement from the opposite side of the drawing sheet
                     IVG_Parameters.Sheet_Space_Start = new XYZ(
                         IVG_Parameters.Sheet_Space_Start.X + IVG_Parameters.Paper_Offset_Left,
-                        IVG_Parameters.Sheet_Space_Start.Y + IVG_Parameters.Paper_Offset_Bottom,
+                        IVG_Parameters.Sheet_Space_Start.Y - IVG_Parameters.Paper_Offset_Top,
                         IVG_Parameters.Sheet_Space_Start.Z);
                     break;
 
@@ -2812,7 +2812,7 @@ namespace Interior_View_Generator
                     // Adjust the view placement from the opposite side of the drawing sheet
                     IVG_Parameters.Sheet_Space_Start = new XYZ(
                         IVG_Parameters.Sheet_Space_Start.X + legendWidth + IVG_Parameters.Paper_Offset_Left,
-                        IVG_Parameters.Sheet_Space_Start.Y + IVG_Parameters.Paper_Offset_Bottom,
+                        IVG_Parameters.Sheet_Space_Start.Y - IVG_Parameters.Paper_Offset_Top,
                         IVG_Parameters.Sheet_Space_Start.Z);
 
                     // Shrink semantic sheet space

@@ -17,6 +17,18 @@ namespace Interior_View_Generator
 {
     public partial class Interior_View_Generator_Form : Form
     {
+        private List<IDisposable> roomDocsImages = new List<IDisposable>();
+        private Label presetStatus;
+        private Dictionary<Room3DDirection, RadioButton> room3DDirections = new Dictionary<Room3DDirection, RadioButton>();
+        private NumericUpDown room3DFrontCut;
+        private NumericUpDown room3DCut;
+        private NumericUpDown room3DMargin;
+        private NumericUpDown room3DBottom;
+        private NumericUpDown room3DElevation;
+        private NumericUpDown room3DScale;
+        private CheckBox room3DCutWalls;
+        private CheckBox room3DAutoCut;
+        private bool room3DPreferencesLoaded;
 
         private void InitializeRoomDocsWorkflow()
         {

@@ -20,6 +20,8 @@ public partial class Interior_View_Generator_Form : Form
 
     
     Document? _doc;  
+    private Autodesk.Revit.ApplicationServices.Application app;
+    private List<Room> collector_filtered;
     
     
     public Interior_View_Generator_Form(Autodesk.Revit.DB.Document doc1, Autodesk.Revit.ApplicationServices.Application app1)
