@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using clipper_library;
 
 namespace Interior_View_Generator
 {
@@ -100,10 +99,10 @@ namespace Interior_View_Generator
                     Properties.Settings.Default.Legend_View_Name;
             }
 
-            if (Legend_View_Location.Items.Contains(Properties.Settings.Default.Legend_View_Location))
+            if (Enum.TryParse(Properties.Settings.Default.Legend_View_Location, out IVG_LegendLocation savedLocation) && Legend_View_Location.Items.Contains(savedLocation))
             {
                 Legend_View_Location.SelectedItem =
-                    Properties.Settings.Default.Legend_View_Location;
+                    savedLocation;
             }
 
             Legend_View.Checked = Properties.Settings.Default.Legend_View;

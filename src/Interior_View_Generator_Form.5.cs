@@ -75,10 +75,10 @@ namespace Interior_View_Generator
             var checks = original.OfType<CheckBox>();
             for (int i = 1; i <= 6; i++)
             {
-                // Single throws unless exactly one original checkbox text starts with "Type 1:"
-                // through "Type 6:". Renaming or duplicating one of those checkboxes breaks form
-                // setup.
-                var selected = checks.Single(c => c.Text.StartsWith("Type " + i + ":"));
+                // Single throws unless exactly one original checkbox reads "1" through "6", the
+                // designer's texts of the row checkboxes CT_1 to CT_6. Renaming or duplicating one
+                // of those checkboxes breaks form setup.
+                var selected = checks.Single(c => c.Text == i.ToString());
                 var prefixText = new TextBox
                 {
                     Name = "CT_" + i + "_ViewNamePrefix",

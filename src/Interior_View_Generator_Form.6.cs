@@ -57,9 +57,8 @@ namespace Interior_View_Generator
         internal DimensionRow[] WpfDimensionRows;
         private List<DimensionType> dimensionTypes;
         internal CheckBox WpfTagsEnabled;
-        private List<ListViewItem> allRoomsItems;
-        private List<string> missingPresetChoices;
-        internal readonly List<TagRow> WpfTagRows;
+        private List<string> missingPresetChoices = new List<string>();
+        internal readonly List<TagRow> WpfTagRows = new List<TagRow>();
         /// <summary>
         /// Runs before generation and reports the first problem as an InvalidOperationException
         /// with a user-facing message. The packing, tagging and dimension settings are written to
@@ -112,6 +111,71 @@ namespace Interior_View_Generator
             if (IVG_Parameters.TitleBlock_Family == null) throw new InvalidOperationException("Select a titleblock before generating sheets.");
             if (IVG_Parameters.Selected_Rooms.Count == 0) throw new InvalidOperationException("Select at least one room.");
             if (IVG_Parameters.Creation_Types.Count == 0 && !IVG_Parameters.Room3D.Enabled) throw new InvalidOperationException("Enable at least one documentation view or Room 3D.");
+        }
+
+        /// <summary>
+        /// One rule per ticked category row of the Tags page, checked as the API's tag overrides
+        /// are.
+        /// </summary>
+        internal RoomDocsTagOptions WpfTagOptions()
+        {
+            var options = new RoomDocsTagOptions { Enabled = WpfTagsEnabled.Checked };
+            foreach (var tag in WpfTagRows.Where(t => t.Use.Checked))
+            {
+                options.Rules.Add(new RoomDocsTagRule
+                {
+                    CategoryKey = tag.Category.Key,
+                    // An unselected type is left null, which Validate reports for the category.
+                    TypeId = tag.Type.SelectedIndex >= 0 ? tag.Symbols[tag.Type.SelectedIndex].Id : null,
+                    FloorPlan = tag.FP.Checked,
+                    CeilingPlan = tag.RCP.Checked,
+                    Elevations = tag.Elevations.Checked,
+                    Leader = tag.Leader.Checked,
+                    Vertical = tag.Orientation.SelectedIndex == 1,
+                    Position = tag.Position.SelectedIndex
+                });
+            }
+            RoomDocsTagging.Validate(doc, options);
+            return options;
+        }
+
+        /// <summary>
+        /// Whether a combo that a preset left unselected blocks generation: only while it is in
+        /// use with the current choices. The titleblock and viewport type are always in use.
+        /// </summary>
+        internal bool WpfResourceRequired(string controlName)
+        {
+            bool Ticked(string name) => RoomDocsPresets.Descendants(this).OfType<CheckBox>().FirstOrDefault(c => c.Name == name)?.Checked ?? false;
+            Match row = Regex.Match(controlName, @"^(?:CT|Dimensions_Row)(\d)_");
+            if (controlName.StartsWith("CT_") && row.Success) return Ticked("CT_" + row.Groups[1].Value);
+            if (row.Success) return WpfDimensionsEnabled.Checked && Ticked("CT_" + row.Groups[1].Value) && Ticked("Dimensions_CT_" + row.Groups[1].Value);
+            Match tag = Regex.Match(controlName, @"^Tags_(\w+)_Type$");
+            if (tag.Success) return WpfTagsEnabled.Checked && Ticked("Tags_" + tag.Groups[1].Value + "_Use");
+            if (controlName.StartsWith("EV_LINE_")) return EV_Masking_Bool.Checked;
+            switch (controlName)
+            {
+                case "Sheet_titleblock": case "Viewport_type": return true;
+                case "Dimensions_Type": return WpfDimensionsEnabled.Checked;
+                case "Legend_View_Name": return Legend_View.Checked;
+                case "FP_LINE_Drop": return FP_Masking_Bool.Checked;
+                case "CP_LINE_Drop": return CP_Masking_Bool.Checked;
+                case "FilledRegionType_Drop": return FP_Masking_Bool.Checked || CP_Masking_Bool.Checked || EV_Masking_Bool.Checked;
+                case "Room3DTemplate": return room3DEnabled.Checked;
+                case "Sheet_Numbering_Combo_Parameter": return !Sheet_Numbering_Radio_Number.Checked;
+                case "Sheet_Naming_Combo_Parameter": return !Sheet_Naming_Radio_Number.Checked;
+                default: return false;
+            }
+        }
+
+        /// <summary>
+        /// Ticks the rooms that match and unticks the rest. Ticked rooms hidden by the filter are
+        /// put back in the list, which is all CollectSelectedRooms reads.
+        /// </summary>
+        internal int WpfSelectRooms(Func<Room, bool> predicate)
+        {
+            foreach (var item in allRoomsItems) item.Checked = item.Tag is Room room && predicate(room);
+            foreach (var item in allRoomsItems.Where(x => x.Checked)) if (!Rooms_list.Items.Contains(item)) Rooms_list.Items.Add(item);
+            return allRoomsItems.Count(x => x.Checked);
         }
 
         internal void InitializeWpfModel()

@@ -812,7 +812,7 @@ namespace Interior_View_Generator
                 // enabled.
                 foreach (var type in IVG_Parameters.Creation_Types ?? new List<IVG_CREATION_TYPE>())
                 {
-                    bool horizontalView = type.ViewType == IVG_ViewType.Floor_plan
+                    bool horizontalView = type.ViewType == IVG_ViewType.Floor_Plan
                         || type.ViewType == IVG_ViewType.Elevation_by_marker
                         || type.ViewType == IVG_ViewType.Elevation_by_wall;
                     type.DimensionSelected = horizontalView && requestDimensions.Enabled;

@@ -15,6 +15,21 @@ internal static class Sample
 
     internal static Document Open(string name = "sample.xml") => new Application().OpenDocumentFile(ModelPath(name));
 
+    /// <summary>The sample with extra attributes on its root, e.g. family="true".</summary>
+    internal static Document OpenVariant(string attributes)
+    {
+        string path = Path.Combine(Path.GetTempPath(), "roomdocs-" + Guid.NewGuid().ToString("N") + ".xml");
+        File.WriteAllText(path, File.ReadAllText(ModelPath("sample.xml")).Replace("<Model ", "<Model " + attributes + " "));
+        return new Application().OpenDocumentFile(path);
+    }
+
+    /// <summary>Reads JSON with the framework's own reader, as XML elements named after the keys.</summary>
+    internal static System.Xml.Linq.XElement Json(string json)
+    {
+        using (var reader = System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(System.Text.Encoding.UTF8.GetBytes(json), System.Xml.XmlDictionaryReaderQuotas.Max))
+            return System.Xml.Linq.XElement.Load(reader);
+    }
+
     internal static Room Room(Document doc, string number) => new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Rooms).Cast<Room>().Single(r => r.Number == number);
 
     internal static T Find<T>(Document doc, string name) where T : Element => new FilteredElementCollector(doc).OfClass(typeof(T)).Cast<T>().First(e => e.Name == name);
