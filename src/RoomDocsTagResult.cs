@@ -24,3 +24,35 @@ public sealed class RoomDocsTagResult
         + ".\nReview tag positions and leaders before issuing drawings."
         + (Review.Count == 0 ? "" : "\n\n" + string.Join("\n", Review.Take(12)) + (Review.Count > 12 ? $"\nAnd {Review.Count - 12} further review items." : ""));
 }
+
+/// <summary>
+/// Opens the RoomDocs window on the active project. When it closes with OK the rooms are
+/// documented and a summary of what was created is shown; Cancel changes nothing.
+/// </summary>
+[Transaction(TransactionMode.Manual)]
+public class RoomDocsCommand : IExternalCommand
+{
+    public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+    {
+        Document doc = commandData.Application.ActiveUIDocument.Document;
+        try
+        {
+            using (var form = new Interior_View_Generator_Form(doc, commandData.Application.Application))
+            {
+                if (form.ShowDialog() != WinForm.DialogResult.OK) return Result.Cancelled;
+            }
+            // A failed run has already rolled its transaction back, so the model is as it was.
+            RoomDocsRunResult result = RoomDocsRunner.Run(doc, false);
+            string summary = "Created " + result.CreatedSheetIds.Count + " sheet(s) and " + result.CreatedViewIds.Count + " view(s).";
+            if (result.TaggingEnabled) summary += "\n\n" + result.TagResult.Summary;
+            if (result.DimensionsEnabled) summary += "\n\n" + result.DimensionResult.Summary;
+            RoomDocsUi.Show("RoomDocs", summary);
+            return Result.Succeeded;
+        }
+        catch (System.Exception ex)
+        {
+            message = ex.Message;
+            return Result.Failed;
+        }
+    }
+}

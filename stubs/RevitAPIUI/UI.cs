@@ -1,7 +1,11 @@
-// Stand-in for Revit (RevitAPIUI.dll): the command interface and the task dialog, which writes
-// "title: text" to standard output instead of showing a window. Not Autodesk's implementation.
+// Stand-in for Revit (RevitAPIUI.dll): the command interface, the application and active document
+// a command is given, and the task dialog, which writes "title: text" to standard output instead of
+// showing a window. Not Autodesk's implementation.
 using System;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
+
+[assembly: InternalsVisibleTo("RevitHost")]
 
 namespace Autodesk.Revit.UI
 {
@@ -14,7 +18,31 @@ namespace Autodesk.Revit.UI
         Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
     }
 
-    public class ExternalCommandData { }
+    /// <summary>What Revit hands a command: the application with its active document.</summary>
+    public class ExternalCommandData
+    {
+        internal ExternalCommandData(UIApplication application) { Application = application; }
+        public UIApplication Application { get; }
+    }
+
+    public class UIApplication
+    {
+        public UIApplication(ApplicationServices.Application application) { Application = application; }
+        public ApplicationServices.Application Application { get; }
+        public UIDocument ActiveUIDocument { get; private set; }
+
+        public UIDocument OpenAndActivateDocument(string fileName)
+        {
+            ActiveUIDocument = new UIDocument(Application.OpenDocumentFile(fileName));
+            return ActiveUIDocument;
+        }
+    }
+
+    public class UIDocument
+    {
+        public UIDocument(Document document) { Document = document; }
+        public Document Document { get; }
+    }
 
     public static class TaskDialog
     {

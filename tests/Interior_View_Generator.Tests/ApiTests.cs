@@ -41,13 +41,13 @@ public class ApiTests
 
     [Theory]
     [InlineData("sample", "{not json", "Request is not valid JSON for RoomDocs: ")]
-    [InlineData(null, "{\"roomNumbers\":[\"101\"]}", "No Revit document.")]
+    [InlineData("none", "{\"roomNumbers\":[\"101\"]}", "No Revit document.")]
     [InlineData("family=\"true\"", "{\"roomNumbers\":[\"101\"]}", "RoomDocs works in project documents, not families.")]
     [InlineData("readOnly=\"true\"", "{\"roomNumbers\":[\"101\"]}", "The document is read-only.")]
     [InlineData("sample", "{\"roomNumbers\":[]}", "Select rooms with roomUniqueIds and/or roomNumbers (see InspectRooms).")]
     public void GenerateRefusesABadRequestWithoutTouchingTheModel(string project, string request, string error)
     {
-        Document doc = project == null ? null : project == "sample" ? Sample.Open() : Sample.OpenVariant(project);
+        Document doc = project == "none" ? null : project == "sample" ? Sample.Open() : Sample.OpenVariant(project);
         int before = doc == null ? 0 : new FilteredElementCollector(doc).Count();
 
         var json = Sample.Json(RoomDocsApi.Generate(doc, request));
