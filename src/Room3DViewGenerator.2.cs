@@ -70,8 +70,8 @@ namespace Interior_View_Generator
                 if (geometry == null) continue;
                 foreach (PlanarFace face in CoverFaces(geometry))
                 {
-                    var points = face.Triangulate().Vertices;
                     if (face.FaceNormal.Z > -0.999999 || face.Origin.Z <= low.Z + Mm(1)) continue;
+                    var points = face.Triangulate().Vertices;
                     if (points.Max(p => p.X) <= low.X || points.Min(p => p.X) >= high.X || points.Max(p => p.Y) <= low.Y || points.Min(p => p.Y) >= high.Y) continue;
                     if (underside == null || face.Origin.Z < underside) underside = face.Origin.Z;
                 }

@@ -100,12 +100,17 @@ public class GenerationTests
     [Fact]
     public void ElevationsByWallLookAtEachLongEnoughWallAndTakeTheInteriorType()
     {
-        RoomDocsRunResult result = Run(new[] { "102" }, Sample.Row(IVG_ViewType.Floor_Plan, null, "FP"), Sample.Row(IVG_ViewType.Elevation_by_wall, Template("Interior Elevation 1:50"), "EL"));
+        Sample.Configure(doc, new[] { Sample.Room(doc, "102") }, Sample.Row(IVG_ViewType.Floor_Plan, null, "FP"), Sample.Row(IVG_ViewType.Elevation_by_wall, Template("Interior Elevation 1:50"), "EL"));
+        IVG_Parameters.Views_Min_Elevation_Width = 10.5;
 
-        // The L-shaped room has walls of 17.5, 22, 10, 12, 7.5 and 10 ft; the 1 ft minimum keeps all six.
+        RoomDocsRunResult result = Run();
+
+        // The L-shaped room has walls of 17.5, 22, 10, 12, 7.5 and 10 ft; the three under 10.5 ft get none.
         var elevations = Created<ViewSection>(result);
-        Assert.Equal(6, elevations.Count);
-        Assert.Equal(new[] { 17.5, 22, 10, 12, 7.5, 10 }, elevations.Select(e => System.Math.Round(e.CropBox.Max.X - e.CropBox.Min.X, 6)));
+        Assert.Equal(new[] { "102_EL_01", "102_EL_02", "102_EL_03" }, elevations.Select(e => e.Name));
+        Assert.Equal(new[] { 17.5, 22, 12 }, elevations.Select(e => System.Math.Round(e.CropBox.Max.X - e.CropBox.Min.X, 6)));
+        // The first faces the south wall from inside the room: it looks south, towards -Y.
+        Assert.Equal(1, elevations[0].ViewDirection.Y, 6);
         Assert.All(elevations, e => Assert.Equal("1_Interior Elevation", doc.GetElement(e.GetTypeId()).Name));
         Assert.All(elevations, e => Assert.Equal(50, e.Scale));
     }
