@@ -127,8 +127,6 @@ namespace Autodesk.Revit.DB
             return status = TransactionStatus.RolledBack;
         }
 
-        public TransactionStatus GetStatus() => status;
-
         /// <summary>Disposing a started transaction rolls it back.</summary>
         public void Dispose()
         {

@@ -55,7 +55,6 @@ namespace Autodesk.Revit.DB
 
         public void Set(string text) => Store(StorageType.String, text);
         public void Set(int number) => Store(StorageType.Integer, number);
-        public void Set(double number) => Store(StorageType.Double, number);
         public void Set(ElementId id) => Store(StorageType.ElementId, id);
 
         private void Store(StorageType type, object newValue)
@@ -72,7 +71,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Parameter> parameters;
         internal ParameterSet(IEnumerable<Parameter> parameters) { this.parameters = parameters.ToList(); }
-        public int Size => parameters.Count;
         public IEnumerator GetEnumerator() => parameters.GetEnumerator();
     }
 
@@ -295,7 +293,6 @@ namespace Autodesk.Revit.DB
 
         internal FamilyInstance(FamilySymbol symbol, XYZ point, XYZ facing, double width, double depth, double height)
         {
-            Symbol = symbol;
             BuiltInCategory = symbol.BuiltInCategory;
             Name = symbol.Name;
             this.point = point;
@@ -304,7 +301,6 @@ namespace Autodesk.Revit.DB
             SetType(symbol.Id);
         }
 
-        public FamilySymbol Symbol { get; }
         public XYZ FacingOrientation { get; }
         public override Location Location => new LocationPoint(point);
 
@@ -451,14 +447,13 @@ namespace Autodesk.Revit.DB
             if (!(document.GetElement(ownerDBViewId) is View view) || view.IsTemplate) throw new Exceptions.ArgumentException("The view cannot hold tags.");
             Element element = document.GetElement(referenceToTag.ElementId) ?? throw new Exceptions.ArgumentException("The reference does not exist.");
             if (!element.IsVisibleIn(view)) throw new Exceptions.ArgumentException("The element is not visible in the view.");
-            var tag = document.Add(new IndependentTag { OwnerViewId = ownerDBViewId, BuiltInCategory = symbol.BuiltInCategory, head = pnt, tagged = element.Id, TagOrientation = tagOrientation, HasLeader = addLeader });
+            var tag = document.Add(new IndependentTag { OwnerViewId = ownerDBViewId, BuiltInCategory = symbol.BuiltInCategory, head = pnt, tagged = element.Id, TagOrientation = tagOrientation });
             tag.SetType(symbolId);
             return tag;
         }
 
         public XYZ TagHeadPosition { get => head; set => Change(ref head, value, v => head = v); }
         public TagOrientation TagOrientation { get; private set; }
-        public bool HasLeader { get; private set; }
         public ICollection<ElementId> GetTaggedLocalElementIds() => new List<ElementId> { tagged };
         public override BoundingBoxXYZ get_BoundingBox(View view) => view == null ? null : TagBox.Around(head, view, TagOrientation == TagOrientation.Vertical);
         internal override bool DependsOn(Element element) => base.DependsOn(element) || tagged == element.Id;

@@ -287,7 +287,6 @@ namespace Autodesk.Revit.DB
 
     public class View3D : View
     {
-        private XYZ up = XYZ.BasisZ, forward = new XYZ(-1, 1, -1).Normalize(), eye = new XYZ(50, -50, 50);
         private BoundingBoxXYZ sectionBox;
         private bool sectionActive;
 
@@ -299,7 +298,7 @@ namespace Autodesk.Revit.DB
             if (!(document.GetElement(viewFamilyTypeId) is ViewFamilyType type) || type.ViewFamily != ViewFamily.ThreeDimensional)
                 throw new Exceptions.ArgumentException("viewFamilyTypeId is not a 3D view type.");
             var view = AddView(document, new View3D(), type, "3D View");
-            view.SetOrientation(new ViewOrientation3D(view.eye, new XYZ(-1, 1, 2).Normalize(), view.forward));
+            view.SetOrientation(new ViewOrientation3D(new XYZ(50, -50, 50), new XYZ(-1, 1, 2).Normalize(), new XYZ(-1, 1, -1).Normalize()));
             return view;
         }
 
@@ -311,12 +310,7 @@ namespace Autodesk.Revit.DB
             BoundingBoxXYZ box = CropBox;
             box.Transform = Transform.Frame(newViewOrientation3D.EyePosition, f.CrossProduct(u), u, -f);
             CropBox = box;
-            Change(ref eye, newViewOrientation3D.EyePosition, v => eye = v);
-            Change(ref forward, f, v => forward = v);
-            Change(ref up, u, v => up = v);
         }
-
-        public ViewOrientation3D GetOrientation() => new ViewOrientation3D(eye, up, forward);
 
         public bool IsSectionBoxActive { get => sectionActive; set => Change(ref sectionActive, value && sectionBox != null, v => sectionActive = v); }
 
@@ -357,8 +351,6 @@ namespace Autodesk.Revit.DB
             marker.SetType(viewFamilyTypeId);
             return marker;
         }
-
-        public int CurrentViewCount => Document.Elements.OfType<ViewSection>().Count(v => v.HostId == Id);
 
         public ViewSection CreateElevation(Document document, ElementId viewPlanId, int index)
         {
