@@ -146,9 +146,10 @@ namespace Interior_View_Generator
         internal bool WpfResourceRequired(string controlName)
         {
             bool Ticked(string name) => RoomDocsPresets.Descendants(this).OfType<CheckBox>().FirstOrDefault(c => c.Name == name)?.Checked ?? false;
-            Match row = Regex.Match(controlName, @"^(?:CT|Dimensions_Row)(\d)_");
-            if (controlName.StartsWith("CT_") && row.Success) return Ticked("CT_" + row.Groups[1].Value);
-            if (row.Success) return WpfDimensionsEnabled.Checked && Ticked("CT_" + row.Groups[1].Value) && Ticked("Dimensions_CT_" + row.Groups[1].Value);
+            Match row = Regex.Match(controlName, @"^CT_(\d)_");
+            if (row.Success) return Ticked("CT_" + row.Groups[1].Value);
+            Match dimensionRow = Regex.Match(controlName, @"^Dimensions_Row(\d)_");
+            if (dimensionRow.Success) return WpfDimensionsEnabled.Checked && Ticked("CT_" + dimensionRow.Groups[1].Value) && Ticked("Dimensions_CT_" + dimensionRow.Groups[1].Value);
             Match tag = Regex.Match(controlName, @"^Tags_(\w+)_Type$");
             if (tag.Success) return WpfTagsEnabled.Checked && Ticked("Tags_" + tag.Groups[1].Value + "_Use");
             if (controlName.StartsWith("EV_LINE_")) return EV_Masking_Bool.Checked;

@@ -94,7 +94,7 @@ namespace Autodesk.Revit.DB
             var viewType = (ViewType)Enum.Parse(typeof(ViewType), Text(e, "viewType"));
             View template = viewType == ViewType.ThreeD ? new View3D()
                 : viewType == ViewType.Elevation ? ViewSection.Looking(XYZ.BasisY, XYZ.Zero, 100)
-                : ViewPlan.Template(viewType, doc, 0);
+                : ViewPlan.Blank(viewType, doc, 0);
             template.IsTemplate = true;
             template.Scale = (int)Number(e, "scale");
             template.Name = Text(e, "name");

@@ -253,11 +253,11 @@ namespace Autodesk.Revit.DB
             if (!(document.GetElement(viewFamilyTypeId) is ViewFamilyType type) || (type.ViewFamily != ViewFamily.FloorPlan && type.ViewFamily != ViewFamily.CeilingPlan))
                 throw new Exceptions.ArgumentException("viewFamilyTypeId is not a plan type.");
             if (!(document.GetElement(levelId) is Level level)) throw new Exceptions.ArgumentException("levelId is not a level.");
-            return AddView(document, Template(type.ViewFamily == ViewFamily.FloorPlan ? ViewType.FloorPlan : ViewType.CeilingPlan, document, level.Elevation), type, level.Name)
+            return AddView(document, Blank(type.ViewFamily == ViewFamily.FloorPlan ? ViewType.FloorPlan : ViewType.CeilingPlan, document, level.Elevation), type, level.Name)
                 .WithLevel(levelId);
         }
 
-        internal static ViewPlan Template(ViewType viewType, Document document, double elevation)
+        internal static ViewPlan Blank(ViewType viewType, Document document, double elevation)
         {
             BoundingBoxXYZ extents = ModelExtents(document);
             return new ViewPlan(viewType, Transform.Frame(new XYZ(0, 0, elevation), XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ),
