@@ -144,6 +144,15 @@ namespace Interior_View_Generator
                 }
             }
 
+            // Each prefix box stands on its naming row, right of that row's suffix box, under a
+            // heading beside the designer's "Suffix" one.
+            foreach (var prefix in namingPage.Controls.OfType<TextBox>().Where(t => t.Name.EndsWith("_ViewNamePrefix")).ToList())
+            {
+                var suffix = namingPage.Controls[prefix.Name.Replace("Prefix", "Text")];
+                prefix.Location = new Point(suffix.Right + 8, suffix.Top);
+            }
+            namingPage.Controls.Add(new Label { Text = "Prefix", AutoSize = true, Location = new Point(namingPage.Controls["CT_1_ViewNamePrefix"].Left, label64.Top) });
+
             Rooms_list.Width = 700;
             Rooms_list.Height = 360;
             Rooms_list.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top | AnchorStyles.Bottom;

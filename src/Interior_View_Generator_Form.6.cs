@@ -346,42 +346,48 @@ namespace Interior_View_Generator
         {
             var page = new TabPage("Dimensions");
             tabs.TabPages.Add(page);
-            WpfDimensionsEnabled = new CheckBox { Name = "Dimensions_Enabled", Text = "Automatically dimension selected drawings" };
-            // The checkbox at index i belongs to documentation row CT_(i+1).
-            WpfDimensionDrawings = Enumerable.Range(1, 6).Select(i => new CheckBox { Name = "Dimensions_CT_" + i, Checked = true }).ToArray();
+            // Left edges of the type, horizontal position, vertical position and inset columns.
+            int[] columns = { 214, 356, 512, 668 };
+            WpfDimensionsEnabled = new CheckBox { Name = "Dimensions_Enabled", Text = "Automatically dimension selected drawings", AutoSize = true, Left = 10, Top = 10 };
+            // The checkbox at index i belongs to documentation row CT_(i+1) and heads that drawing's
+            // row; the rows start at Top 120 and are 30 apart.
+            WpfDimensionDrawings = Enumerable.Range(1, 6).Select(i => new CheckBox { Name = "Dimensions_CT_" + i, Text = i.ToString(), AutoSize = true, Left = 10, Top = 90 + i * 30, Checked = true }).ToArray();
             page.Controls.AddRange(WpfDimensionDrawings);
-            WpfDimensionHorizontal = new CheckBox { Name = "Dimensions_Horizontal", Text = "Horizontal — internal room width", Checked = true };
-            WpfDimensionVertical = new CheckBox { Name = "Dimensions_Vertical", Text = "Vertical — internal room length", Checked = true };
+            WpfDimensionHorizontal = new CheckBox { Name = "Dimensions_Horizontal", Text = "Horizontal — internal room width", AutoSize = true, Left = 10, Top = 36, Checked = true };
+            WpfDimensionVertical = new CheckBox { Name = "Dimensions_Vertical", Text = "Vertical — internal room length", AutoSize = true, Left = 260, Top = 36, Checked = true };
             // Inset is in millimetres, 50–2000, default 200.
-            WpfDimensionInset = new NumericUpDown { Name = "Dimensions_Inset", Minimum = 50, Maximum = 2000, Value = 200 };
+            WpfDimensionInset = new NumericUpDown { Name = "Dimensions_Inset", Minimum = 50, Maximum = 2000, Value = 200, Left = columns[3], Top = 86, Width = 60 };
             dimensionTypes = RoomDocsDimensions.Types(doc);
-            WpfDimensionType = new ComboBox { Name = "Dimensions_Type", DropDownStyle = ComboBoxStyle.DropDownList };
+            WpfDimensionType = new ComboBox { Name = "Dimensions_Type", DropDownStyle = ComboBoxStyle.DropDownList, Left = columns[0], Top = 86, Width = 136 };
             foreach (var type in dimensionTypes) WpfDimensionType.Items.Add(type.Name);
             // Stays at -1 when the project has no dimension types; TypeId then becomes
             // InvalidElementId.
             WpfDimensionType.SelectedIndex = dimensionTypes.Count > 0 ? 0 : -1;
-            WpfDimensionHorizontalPosition = new ComboBox { Name = "Dimensions_HorizontalPosition", DropDownStyle = ComboBoxStyle.DropDownList };
+            WpfDimensionHorizontalPosition = new ComboBox { Name = "Dimensions_HorizontalPosition", DropDownStyle = ComboBoxStyle.DropDownList, Left = columns[1], Top = 86, Width = 150 };
             WpfDimensionHorizontalPosition.Items.AddRange(RoomDocsDimensions.HorizontalPositionNames);
             // The default indices 3 and 4 assume the position name lists hold at least four and
             // five entries.
             WpfDimensionHorizontalPosition.SelectedIndex = 3;
-            WpfDimensionVerticalPosition = new ComboBox { Name = "Dimensions_VerticalPosition", DropDownStyle = ComboBoxStyle.DropDownList };
+            WpfDimensionVerticalPosition = new ComboBox { Name = "Dimensions_VerticalPosition", DropDownStyle = ComboBoxStyle.DropDownList, Left = columns[2], Top = 86, Width = 150 };
             WpfDimensionVerticalPosition.Items.AddRange(RoomDocsDimensions.VerticalPositionNames);
             WpfDimensionVerticalPosition.SelectedIndex = 4;
             page.Controls.AddRange(new Control[] { WpfDimensionsEnabled, WpfDimensionHorizontal, WpfDimensionVertical, WpfDimensionType, WpfDimensionInset, WpfDimensionHorizontalPosition, WpfDimensionVerticalPosition });
+            // Headings of the type, position and inset columns, shared by the line above and the rows.
+            page.Controls.AddRange(new[] { "Type", "Horizontal position", "Vertical position", "Inset (mm)" }.Select((text, column) => new Label { Text = text, AutoSize = true, Left = columns[column], Top = 66 }).ToArray());
             // Row i holds the per-drawing settings for CT_(i+1), index-aligned with
             // WpfDimensionDrawings.
             WpfDimensionRows = Enumerable.Range(1, 6).Select(i =>
             {
                 string prefix = "Dimensions_Row" + i + "_";
+                int top = WpfDimensionDrawings[i - 1].Top;
                 var row = new DimensionRow
                 {
-                    Horizontal = new CheckBox { Name = prefix + "Horizontal", Checked = true },
-                    Vertical = new CheckBox { Name = prefix + "Vertical", Checked = true },
-                    Type = new ComboBox { Name = prefix + "Type", DropDownStyle = ComboBoxStyle.DropDownList },
-                    HorizontalPosition = new ComboBox { Name = prefix + "HorizontalPosition", DropDownStyle = ComboBoxStyle.DropDownList },
-                    VerticalPosition = new ComboBox { Name = prefix + "VerticalPosition", DropDownStyle = ComboBoxStyle.DropDownList },
-                    Inset = new NumericUpDown { Name = prefix + "Inset", Minimum = 50, Maximum = 2000, Value = 200 }
+                    Horizontal = new CheckBox { Name = prefix + "Horizontal", Text = "Horizontal", AutoSize = true, Left = 48, Top = top, Checked = true },
+                    Vertical = new CheckBox { Name = prefix + "Vertical", Text = "Vertical", AutoSize = true, Left = 138, Top = top, Checked = true },
+                    Type = new ComboBox { Name = prefix + "Type", DropDownStyle = ComboBoxStyle.DropDownList, Left = columns[0], Top = top, Width = 136 },
+                    HorizontalPosition = new ComboBox { Name = prefix + "HorizontalPosition", DropDownStyle = ComboBoxStyle.DropDownList, Left = columns[1], Top = top, Width = 150 },
+                    VerticalPosition = new ComboBox { Name = prefix + "VerticalPosition", DropDownStyle = ComboBoxStyle.DropDownList, Left = columns[2], Top = top, Width = 150 },
+                    Inset = new NumericUpDown { Name = prefix + "Inset", Minimum = 50, Maximum = 2000, Value = 200, Left = columns[3], Top = top, Width = 60 }
                 };
                 foreach (var type in dimensionTypes) row.Type.Items.Add(type.Name);
                 row.Type.SelectedIndex = dimensionTypes.Count > 0 ? 0 : -1;
@@ -438,24 +444,27 @@ namespace Interior_View_Generator
             WpfTagsEnabled = new CheckBox { Name = "Tags_Enabled", Text = "Automatically tag generated 2D views", AutoSize = true };
             page.Controls.Add(WpfTagsEnabled);
             int row = 0;
+            // Left edges of the row's columns, in the order the row's controls are added below.
+            int[] columns = { 10, 188, 316, 372, 444, 536, 608, 692 };
             foreach (var category in RoomDocsTagging.Categories)
             {
                 string prefix = "Tags_" + category.Key + "_";
                 // A category with no tag types leaves its Type combo at -1.
                 var tag = new TagRow { Category = category, Symbols = RoomDocsTagging.Types(doc, category) };
                 tag.Use = new CheckBox { Name = prefix + "Use", Text = category.Name, AutoSize = true };
-                tag.Type = new ComboBox { Name = prefix + "Type", DropDownStyle = ComboBoxStyle.DropDownList };
+                tag.Type = new ComboBox { Name = prefix + "Type", DropDownStyle = ComboBoxStyle.DropDownList, Width = 124 };
                 foreach (var symbol in tag.Symbols) tag.Type.Items.Add(symbol.Family.Name + " : " + symbol.Name);
                 tag.Type.SelectedIndex = tag.Symbols.Count > 0 ? 0 : -1;
-                tag.FP = new CheckBox { Name = prefix + "FP", Checked = true };
+                tag.FP = new CheckBox { Name = prefix + "FP", Text = "Plan", AutoSize = true, Checked = true };
                 // RCP starts ticked only for these five category keys.
-                tag.RCP = new CheckBox { Name = prefix + "RCP", Checked = category.Key == "Lighting" || category.Key == "AirTerminals" || category.Key == "LightingDevices" || category.Key == "Sprinklers" || category.Key == "FireAlarm" };
-                tag.Elevations = new CheckBox { Name = prefix + "EL", Checked = false };
-                tag.Leader = new CheckBox { Name = prefix + "Leader", Checked = false };
-                tag.Orientation = new ComboBox { Name = prefix + "Orientation", DropDownStyle = ComboBoxStyle.DropDownList }; tag.Orientation.Items.AddRange(new object[] { "Horizontal", "Vertical" }); tag.Orientation.SelectedIndex = 0;
-                tag.Position = new ComboBox { Name = prefix + "Position", DropDownStyle = ComboBoxStyle.DropDownList }; tag.Position.Items.AddRange(RoomDocsTagging.PositionNames); tag.Position.SelectedIndex = 0;
+                tag.RCP = new CheckBox { Name = prefix + "RCP", Text = "Ceiling", AutoSize = true, Checked = category.Key == "Lighting" || category.Key == "AirTerminals" || category.Key == "LightingDevices" || category.Key == "Sprinklers" || category.Key == "FireAlarm" };
+                tag.Elevations = new CheckBox { Name = prefix + "EL", Text = "Elevations", AutoSize = true, Checked = false };
+                tag.Leader = new CheckBox { Name = prefix + "Leader", Text = "Leader", AutoSize = true, Checked = false };
+                tag.Orientation = new ComboBox { Name = prefix + "Orientation", DropDownStyle = ComboBoxStyle.DropDownList, Width = 80 }; tag.Orientation.Items.AddRange(new object[] { "Horizontal", "Vertical" }); tag.Orientation.SelectedIndex = 0;
+                tag.Position = new ComboBox { Name = prefix + "Position", DropDownStyle = ComboBoxStyle.DropDownList, Width = 60 }; tag.Position.Items.AddRange(RoomDocsTagging.PositionNames); tag.Position.SelectedIndex = 0;
+                int column = 0;
                 foreach (var control in new Control[] { tag.Use, tag.Type, tag.FP, tag.RCP, tag.Elevations, tag.Leader, tag.Orientation, tag.Position })
-                { control.Top = 36 + row * 38; page.Controls.Add(control); }
+                { control.Top = 36 + row * 38; control.Left = columns[column++]; page.Controls.Add(control); }
                 // WpfTagRows keeps the order of RoomDocsTagging.Categories.
                 WpfTagRows.Add(tag); row++;
             }

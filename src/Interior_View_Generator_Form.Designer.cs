@@ -560,7 +560,6 @@ namespace Interior_View_Generator
             // Generate_button
             // 
             Generate_button.BackColor = System.Drawing.SystemColors.ActiveCaptionText;
-            Generate_button.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             Generate_button.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 238);
             Generate_button.ForeColor = System.Drawing.SystemColors.ControlLightLight;
             Generate_button.Location = new System.Drawing.Point(1337, 684);
