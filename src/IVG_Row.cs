@@ -119,12 +119,12 @@ namespace Interior_View_Generator
                     Height_Left = Height_Left + Row_Height_Actual - viewHeight;
                 }
                 Row_Height_Actual = viewHeight;
-                Row_End = new XYZ(Row_Start.X + viewWidth + IVG_Parameters.Spacing_Horizontal,
+                Row_End = new XYZ(Row_End.X + viewWidth + IVG_Parameters.Spacing_Horizontal,
                     Row_Start.Y - Row_Height_Actual, Row_Start.Z);
             }
             else
             {
-                Row_End = new XYZ(Row_Start.X + viewWidth + IVG_Parameters.Spacing_Horizontal, Row_End.Y, Row_Start.Z);
+                Row_End = new XYZ(Row_End.X + viewWidth + IVG_Parameters.Spacing_Horizontal, Row_End.Y, Row_Start.Z);
             }
 
             Last_View_Type = view.View_Type;

@@ -141,9 +141,13 @@ namespace Interior_View_Generator
             // Remove the rows that have matching room name and room number
             if (rowsToRemove.Count > 0)
             {
-                // Only Rows_List changes here. The height left, the next row location and the room
-                // lists keep their values.
+                // The height left, the next row location and the room lists follow the rows that
+                // stay.
                 Rows_List.RemoveAll(r => r.Room_Number == RoomNumber && r.Room_Name == RoomName);
+                UpdateNewRowLocation();
+                List_Room_Number = Rows_List.Select(r => r.Room_Number).Distinct().ToList();
+                List_Room_Name = Rows_List.Select(r => r.Room_Name).Distinct().ToList();
+                RoomElementIds = Rows_List.SelectMany(r => r.RoomElementIds).Distinct().ToList();
                 return rowsToRemove;
             }
 

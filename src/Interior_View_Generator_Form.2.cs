@@ -31,7 +31,7 @@ namespace Interior_View_Generator
             if (input.Contains(" "))
             {
                 // Exactly one space may separate the parts. "3  1/2" splits into three parts and
-                // throws. The fraction is always added, so "-3 1/2" gives -2.5.
+                // throws. The fraction takes the whole part's sign, so "-3 1/2" gives -3.5.
                 string[] parts = input.Split(' ');
 
                 if (parts.Length == 2)
@@ -46,7 +46,7 @@ namespace Interior_View_Generator
                         // returns 12.
                         fractionDecimal = ConvertFractionToFeet(parts[1]);
                         // Add the whole number and fraction parts
-                        return wholePart + fractionDecimal;
+                        return parts[0].StartsWith("-") ? wholePart - fractionDecimal : wholePart + fractionDecimal;
                     }
                     else
                     {
@@ -721,8 +721,7 @@ namespace Interior_View_Generator
             // Each subcategory is a line style (thin, medium, heavy, custom, etc.)
             foreach (Category subCat in linesCat.SubCategories)
             {
-                ElementId gsId = subCat.Id;
-                GraphicsStyle gs = d.GetElement(gsId) as GraphicsStyle;
+                GraphicsStyle gs = subCat.GetGraphicsStyle(GraphicsStyleType.Projection);
 
                 // Only projection styles are yielded. Iteration is deferred, so this body runs
                 // only when the result is enumerated.

@@ -28,14 +28,15 @@ namespace Interior_View_Generator
             EV_LINE_LEFT_Drop.Items.AddRange(allLineStyleNames.ToArray());
             EV_LINE_RIGHT_Drop.Items.AddRange(allLineStyleNames.ToArray());
 
-            // An empty style list returns here, so the offset boxes and the plan and ceiling line
-            // dropdowns below are also left unfilled and unselected.
-            if (EV_LINE_TOP_Drop.Items.Count == 0) return;
-
-            SelectComboOrFirst(EV_LINE_TOP_Drop, Properties.Settings.Default.EV_LINE_TOP);
-            SelectComboOrFirst(EV_LINE_BOTTOM_Drop, Properties.Settings.Default.EV_LINE_BOTTOM);
-            SelectComboOrFirst(EV_LINE_LEFT_Drop, Properties.Settings.Default.EV_LINE_LEFT);
-            SelectComboOrFirst(EV_LINE_RIGHT_Drop, Properties.Settings.Default.EV_LINE_RIGHT);
+            // An empty style list leaves the elevation line dropdowns unselected; the offset boxes
+            // below are filled either way.
+            if (EV_LINE_TOP_Drop.Items.Count > 0)
+            {
+                SelectComboOrFirst(EV_LINE_TOP_Drop, Properties.Settings.Default.EV_LINE_TOP);
+                SelectComboOrFirst(EV_LINE_BOTTOM_Drop, Properties.Settings.Default.EV_LINE_BOTTOM);
+                SelectComboOrFirst(EV_LINE_LEFT_Drop, Properties.Settings.Default.EV_LINE_LEFT);
+                SelectComboOrFirst(EV_LINE_RIGHT_Drop, Properties.Settings.Default.EV_LINE_RIGHT);
+            }
 
             // Offsets are shown through ToString of the saved values and are not checked here.
             EV_Offset_Text.Text = Properties.Settings.Default.EV_Offset.ToString();

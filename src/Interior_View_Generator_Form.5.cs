@@ -330,9 +330,10 @@ namespace Interior_View_Generator
                 }
                 room3DPreferencesLoaded = true;
             }
-            // Templates are appended after "(none)", so index 0 always means no template.
+            // Templates are appended after "(none)", so index 0 always means no template; a later
+            // call adds only names not listed yet.
             foreach (View3D template in new FilteredElementCollector(doc).OfClass(typeof(View3D)).Cast<View3D>().Where(v => v.IsTemplate).OrderBy(v => v.Name))
-                room3DTemplate.Items.Add(template.Name);
+                if (!room3DTemplate.Items.Contains(template.Name)) room3DTemplate.Items.Add(template.Name);
             var options = IVG_Parameters.Room3D;
             room3DEnabled.Checked = options.Enabled;
             room3DDirections[options.Direction].Checked = true;

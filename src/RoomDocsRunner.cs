@@ -152,9 +152,10 @@ namespace Interior_View_Generator
                                 rowViews.Add(new List<IVG_VIEW> { v });
                             }
                         }
-                        // The room's first row always starts a new row, whatever its NewLine
-                        // setting says.
-                        if (rowViews[0] != null && rowViews[0].Count > 0) { rowViews[0][0].New_Row = true; }
+                        // The room's first row with views always starts a new row, whatever its
+                        // NewLine setting says.
+                        var firstRow = rowViews.FirstOrDefault(r => r != null && r.Count > 0);
+                        if (firstRow != null) { firstRow[0].New_Row = true; }
                         // Dimension policy snapshot per created view (from its row type; none for the extra 3D row)
                         for (int vi = 0; vi < rowViews.Count; vi++) {
                             var vl = rowViews[vi];

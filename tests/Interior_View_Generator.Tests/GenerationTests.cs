@@ -207,6 +207,26 @@ public class GenerationTests
         var sheets = separate.CreatedSheetIds.Select(doc.GetElement).Cast<ViewSheet>().ToList();
         Assert.Equal(new[] { "A-002", "A-003", "A-004" }, sheets.Select(s => s.SheetNumber));
         Assert.Equal(3, sheets.Select(s => s.Name).Distinct().Count());
+
+        // No elevation is wide enough, so the plan is each room's first row: it starts a row, though set to join.
+        Sample.Configure(doc, new[] { Sample.Room(doc, "101"), Sample.Room(doc, "103") }, Sample.Row(IVG_ViewType.Elevation_by_marker), Sample.Row(IVG_ViewType.Floor_Plan, null, "FP", false));
+        IVG_Parameters.Views_Min_Elevation_Width = 100;
+        RoomDocsRunResult rows = Run();
+        Assert.Equal(2, Sample.All<Viewport>(doc).Where(v => v.SheetId == rows.CreatedSheetIds.Single()).Select(v => System.Math.Round(v.GetBoxOutline().MinimumPoint.Y, 6)).Distinct().Count());
+    }
+
+    [Fact]
+    public void ARoomMovedToTheNextSheetLeavesTheFullSheetNamedForTheRoomsOnIt()
+    {
+        Sample.Configure(doc, new[] { "101", "102", "103" }.Select(n => Sample.Room(doc, n)), Sample.Row(IVG_ViewType.Floor_Plan, null, "FP"), Sample.Row(IVG_ViewType.Elevation_by_marker));
+        Settings.Default.Sheet_Naming_Radio_Number = false;
+        Settings.Default.Sheet_Naming_Combo_Parameter = "Number";
+        IVG_Parameters.Offset_Bottom = 0.7;
+
+        RoomDocsRunResult result = Run();
+
+        // The Bath's plan fits the first sheet but its elevations don't, so both move on.
+        Assert.Equal(new[] { "Interior 101-102", "Interior 103" }, result.CreatedSheetIds.Select(doc.GetElement).Cast<ViewSheet>().Select(s => s.Name));
     }
 
     [Theory]
