@@ -725,8 +725,7 @@ namespace Interior_View_Generator
 
                 // Only projection styles are yielded. Iteration is deferred, so this body runs
                 // only when the result is enumerated.
-                if (gs != null &&
-                    gs.GraphicsStyleType == GraphicsStyleType.Projection)  // skip cut-only styles
+                if (gs != null)
                 {
                     yield return gs;
                 }
