@@ -202,16 +202,16 @@ namespace Interior_View_Generator
             doc.Regenerate();
 
             // local functions
-            void NudgeAndRegen(Document dy, ElementId eid)
+            void NudgeAndRegen(Document document, ElementId eid)
             {
                 const double eps = 1e-6;
                 try
                 {
-                    ElementTransformUtils.MoveElement(dy, eid, new XYZ(eps, 0, 0));
-                    ElementTransformUtils.MoveElement(dy, eid, new XYZ(-eps, 0, 0));
+                    ElementTransformUtils.MoveElement(document, eid, new XYZ(eps, 0, 0));
+                    ElementTransformUtils.MoveElement(document, eid, new XYZ(-eps, 0, 0));
                 }
                 catch { }
-                dy.Regenerate();
+                document.Regenerate();
             }
 
             // Do two segments share both end points (in either direction)?
@@ -327,7 +327,7 @@ namespace Interior_View_Generator
             GetLocalTransforms(myView, out Transform toLocal, out Transform _);
             // The loop chosen has the smallest absolute area; for a two-loop frame region, that is
             // the inner opening.
-            int outerIdx = -1;
+            int smallestIdx = -1;
             double best = double.MaxValue;
             for (int i = 0; i < loops.Count; i++)
             {
@@ -335,10 +335,10 @@ namespace Interior_View_Generator
                 if (a < best)
                 {
                     best = a;
-                    outerIdx = i;
+                    smallestIdx = i;
                 }
             }
-            if (outerIdx < 0)
+            if (smallestIdx < 0)
             {
                 // Fallback: cannot resolve; paint all with allStyle
                 if (allStyle != null)
@@ -353,18 +353,18 @@ namespace Interior_View_Generator
                 return;
             }
 
-            CurveLoop outer = loops[outerIdx];
+            CurveLoop smallestLoop = loops[smallestIdx];
 
             // Convert loop edges to a local 2D frame (ignore z)
             var segLocal = new List<(XYZ S, XYZ T, Curve Src)>();
-            foreach (Curve c in outer)
+            foreach (Curve c in smallestLoop)
             {
-                XYZ a3 = c.GetEndPoint(0);
-                XYZ b3 = c.GetEndPoint(1);
+                XYZ startModel = c.GetEndPoint(0);
+                XYZ endModel = c.GetEndPoint(1);
 
-                XYZ a = toLocal.OfPoint(a3);
+                XYZ a = toLocal.OfPoint(startModel);
                 a = new XYZ(a.X, a.Y, 0);          // ignore z for matching
-                XYZ b = toLocal.OfPoint(b3);
+                XYZ b = toLocal.OfPoint(endModel);
                 b = new XYZ(b.X, b.Y, 0);          // ignore z for matching
 
                 segLocal.Add((a, b, c));
@@ -974,8 +974,7 @@ namespace Interior_View_Generator
                 ? new List<CurveLoop> { outerLoop, innerLoop }  // [OUTER, INNER]
                 : new List<CurveLoop> { outerLoop };
 
-            FilledRegion region = FilledRegion.Create(doc, regionType.Id, view.Id, loops);
-            return region;
+            return FilledRegion.Create(doc, regionType.Id, view.Id, loops);
         }
 
         /// <summary>
@@ -1397,7 +1396,7 @@ namespace Interior_View_Generator
             if (match != null) return match;
 
             // fallback: first type found
-            return all.FirstOrDefault() ?? all.First();
+            return all.First();
         }
 
         /// <summary>
@@ -1416,7 +1415,7 @@ namespace Interior_View_Generator
 
             // With this set to true, each of the four elevations gets its own marker at the room
             // centre, and the single shared marker below is not created.
-            bool createmarkerperelevation = true;//Double elevations are seriously glitched...
+            bool createMarkerPerElevation = true;//Double elevations are seriously glitched...
 
             // Resolve the elevation ViewFamilyType
             ViewFamilyType chosenEV = FindViewTypeByName(
@@ -1442,8 +1441,7 @@ namespace Interior_View_Generator
             // Create or retrieve the ElevationMarker
             ElevationMarker marker = null;
 
-            bool CREATE_MARKER_PER_ELEVATION = createmarkerperelevation;
-            if (CREATE_MARKER_PER_ELEVATION == false)
+            if (!createMarkerPerElevation)
             {
                 // Create one marker for the room
                 marker = ElevationMarker.CreateElevationMarker(doc, chosenEV.Id, roomCenter, 100);
@@ -1463,7 +1461,7 @@ namespace Interior_View_Generator
             {
                 // If not sharing a marker, instantiate a new one for this elevation
                 ElevationMarker thisMarker;
-                if (CREATE_MARKER_PER_ELEVATION)
+                if (createMarkerPerElevation)
                 {
                     // 100 is the marker's initial view scale; the template applied below may set a
                     // different one.
@@ -1479,7 +1477,7 @@ namespace Interior_View_Generator
                 if (elevationView != null)
                 {
                     // Possibly rotate the marker about roomCenter
-                    if (IVG_Parameters.Rotate_Plans_No == false &&
+                    if (!IVG_Parameters.Rotate_Plans_No &&
                         Math.Abs(IVG_Parameters.ScopeBoxRotation) > 0.000001)
                     {
                         Line rotationLine = Line.CreateBound(roomCenter, roomCenter + XYZ.BasisZ);
@@ -1511,10 +1509,10 @@ namespace Interior_View_Generator
                     // The width is read after cropping and regeneration. It is the crop box X span
                     // in feet and is compared with Views_Min_Elevation_Width, also in feet; in a
                     // metric project 1 m equals 3.2808 ft.
-                    var eleviationCropbox = elevationView.CropBox;
-                    var elevationwidth = eleviationCropbox.Max.X - eleviationCropbox.Min.X;
+                    var elevationCropBox = elevationView.CropBox;
+                    var elevationWidth = elevationCropBox.Max.X - elevationCropBox.Min.X;
 
-                    bool bSkipElevation = (elevationwidth < IVG_Parameters.Views_Min_Elevation_Width);
+                    bool bSkipElevation = (elevationWidth < IVG_Parameters.Views_Min_Elevation_Width);
                     if (bSkipElevation) doc.Delete(elevationView.Id);
                     else
                     {
@@ -1731,7 +1729,7 @@ namespace Interior_View_Generator
                         new FilteredElementCollector(doc)
                             .OfClass(typeof(ViewFamilyType))
                             .Cast<ViewFamilyType>()
-                            .FirstOrDefault(a => a.ViewFamily == ViewFamily.Elevation)
+                            .FirstOrDefault(vft => vft.ViewFamily == ViewFamily.Elevation)
                         ?? throw new InvalidOperationException("Elevation ViewFamilyType not found.");
 
                     // Elevation direction
@@ -1974,12 +1972,12 @@ namespace Interior_View_Generator
         /// </summary>
         private static void CropElevationViewToRoom_OLD2(ViewSection elevationView, Room room, Document doc)
         {
-            // Step 1: Retrieve the elevation view's crop box
+            // Retrieve the elevation view's crop box
             BoundingBoxXYZ currentBoundingBox = elevationView.CropBox;
             Transform cropBoxTransform = currentBoundingBox.Transform;
             Transform inverseTransform = cropBoxTransform.Inverse;
 
-            // Step 2: Find the min and max local X of the room boundary
+            // Find the min and max local X of the room boundary
             double minX = double.MaxValue;
             double maxX = double.MinValue;
             SpatialElementBoundaryOptions roomBoundaryOptions = new SpatialElementBoundaryOptions();
@@ -2011,11 +2009,11 @@ namespace Interior_View_Generator
                 }
             }
 
-            double limitsofview = 0.0;
-            minX -= limitsofview;
-            maxX += limitsofview;
+            double horizontalMargin = 0.0;
+            minX -= horizontalMargin;
+            maxX += horizontalMargin;
 
-            // Step 3: Retrieve the room's vertical extent
+            // Retrieve the room's vertical extent
             BoundingBoxXYZ roomBoundingBox = room.get_BoundingBox(null);
             if (roomBoundingBox == null)
             {
@@ -2033,11 +2031,11 @@ namespace Interior_View_Generator
             double localRoomMinY = localRoomMin.Y;
             double localRoomMaxY = localRoomMax.Y;
 
-            double limitsofview2 = 0.0;
-            localRoomMinY -= limitsofview2;
-            localRoomMaxY += limitsofview2;
+            double verticalMargin = 0.0;
+            localRoomMinY -= verticalMargin;
+            localRoomMaxY += verticalMargin;
 
-            // Step 4: Set the new crop box bounds
+            // Set the new crop box bounds
             XYZ newMax = new XYZ(maxX, localRoomMaxY, currentBoundingBox.Max.Z);
             XYZ newMin = new XYZ(minX, localRoomMinY, currentBoundingBox.Min.Z);
 
@@ -2079,7 +2077,7 @@ namespace Interior_View_Generator
         private static double ConvertToFeet(string input)
         {
             // feet per inch
-            const double inch = 1d / 12d;   // 0.08333333333333333
+            const double feetPerInch = 1d / 12d;   // 0.08333333333333333
 
             input = input.Trim();
             if (input.Contains(" "))
@@ -2089,18 +2087,18 @@ namespace Interior_View_Generator
                 if (parts.Length == 2)
                 {
                     if (double.TryParse(parts[0], out double whole))
-                        return (whole + ConvertFractionToInches(parts[1])) * inch;
+                        return (whole + ConvertFractionToInches(parts[1])) * feetPerInch;
                     throw new FormatException("Invalid whole number format.");
                 }
                 throw new FormatException("Invalid mixed number format.");
             }
             if (input.Contains("/"))                 // "5/8"
             {
-                return ConvertFractionToInches(input) * inch;
+                return ConvertFractionToInches(input) * feetPerInch;
             }
             if (double.TryParse(input, out double dec)) // "12.5"
             {
-                return dec * inch;
+                return dec * feetPerInch;
             }
 
             throw new FormatException("Invalid input format.");
@@ -2125,7 +2123,7 @@ namespace Interior_View_Generator
             ViewPlan viewPlan = floorPlanView?.Revit_View as ViewPlan ?? GetOrCreateViewPlan(doc, roomLevel);
             if (viewPlan == null) return createdViews;
 
-            // 2. Get the room's boundary segments with the desired options
+            // Get the room's boundary segments with the desired options
             SpatialElementBoundaryOptions options = new SpatialElementBoundaryOptions
             {
                 SpatialElementBoundaryLocation = SpatialElementBoundaryLocation.CoreBoundary
@@ -2143,15 +2141,15 @@ namespace Interior_View_Generator
             double roomElevationTop = bbox.Max.Z;
             double roomElevationBottom = bbox.Min.Z;
 
-            // 5. Create Elevation Views for each boundary segment
+            // Create Elevation Views for each boundary segment
             int viewNumberCounter = 1;
             bool NewLineisNeeded = true; // Flag to track if this is the first view
 
-            foreach (IList<BoundarySegment> boundarySegment in boundarySegments)
+            foreach (IList<BoundarySegment> boundaryLoop in boundarySegments)
             {
-                foreach (BoundarySegment boundary in boundarySegment)
+                foreach (BoundarySegment boundarySegment in boundaryLoop)
                 {
-                    Curve segment = boundary.GetCurve();
+                    Curve segment = boundarySegment.GetCurve();
                     // Calculate the elevation view's marker location on the segment position
                     if (segment.Length >= IVG_Parameters.Views_Min_Elevation_Width)
                     {
@@ -2375,7 +2373,7 @@ namespace Interior_View_Generator
 
 
             if (!success)
-                throw new InvalidOperationException($"Failed to assign a unique name after {100} attempts.");
+                throw new InvalidOperationException("Failed to assign a unique name after 100 attempts.");
 
             // Crop the plan around the room
             double planRotationAngleRad;
@@ -2384,7 +2382,7 @@ namespace Interior_View_Generator
 
             // With Rotate_Plans_No set, the stored angle is zero, so no crop rotation happens when
             // the plan is placed.
-            if (IVG_Parameters.Rotate_Plans_No == true) planRotationAngleRad = 0.0;
+            if (IVG_Parameters.Rotate_Plans_No) planRotationAngleRad = 0.0;
 
             // Apply the desired View Template
             if (creationType.ViewTemplate != null)
@@ -2531,31 +2529,31 @@ namespace Interior_View_Generator
                     return;
                 }
                 // Only the first union result is used for the crop.
-                var unt = solutionPolys[0];
+                var outline = solutionPolys[0];
                 var cutOffset = GetPlanOffsetCmFromSettings(viewPlan);
 
                 // Do not offset the crop for callouts
                 var isCallout = (viewPlan.ViewType == ViewType.Detail);
                 var addExtra = isCallout
                     ? 0.0
-                    : (viewPlan.ViewType == ViewType.CeilingPlan ? IVG_Parameters.Offset_Frame : IVG_Parameters.Offset_Frame);
+                    : IVG_Parameters.Offset_Frame;
 
-                double CLIPPER_SCALE = 30.48;
+                const double centimetresPerFoot = 30.48;
                 // Feet times 30.48 is the same length in centimetres. For example, 30 cm plus an
                 // Offset_Frame of 20 gives 1.6404 ft and then 50.0.
-                CLIPPER_SCALE = UnitUtils.ConvertToInternalUnits(cutOffset + addExtra, UnitTypeId.Centimeters) * CLIPPER_SCALE;
-                if (System.Math.Abs(CLIPPER_SCALE) > 0.000001)
+                double clipperOffset = UnitUtils.ConvertToInternalUnits(cutOffset + addExtra, UnitTypeId.Centimeters) * centimetresPerFoot;
+                if (System.Math.Abs(clipperOffset) > 0.000001)
                 {
                     // ensure CCW
-                    if (!Clipper.Orientation(unt)) unt.Reverse();
+                    if (!Clipper.Orientation(outline)) outline.Reverse();
 
-                    var grown = Clipper.OffsetPolygons(new List<List<IntPoint>> { unt },
-                                                       CLIPPER_SCALE,
+                    var grown = Clipper.OffsetPolygons(new List<List<IntPoint>> { outline },
+                                                       clipperOffset,
                                                        JoinType.jtMiter);
 
                     if (grown != null && grown.Count > 0)
                     {
-                        unt = grown.OrderByDescending(p => Math.Abs(Clipper.Area(p))).First();
+                        outline = grown.OrderByDescending(p => Math.Abs(Clipper.Area(p))).First();
                     }
                     else
                     {
@@ -2567,26 +2565,26 @@ namespace Interior_View_Generator
                 // 3) Build a CurveLoop from the resulting Clipper polygon
                 CurveArray curveList = new CurveArray();
                 IntPoint? firstpoint = null;
-                IntPoint? cached = null;
-                foreach (var polyPoint in unt)
+                IntPoint? previousPoint = null;
+                foreach (var polyPoint in outline)
                 {
                     // The first point is remembered so that a last-to-first segment can close the
                     // loop after the walk.
                     if (!firstpoint.HasValue) 
                         firstpoint = polyPoint;
-                    if (cached.HasValue)
+                    if (previousPoint.HasValue)
                     {
-                        XYZ myA = TRANSFORMER.GetXyzPoint(cached.Value);
-                        XYZ myB = TRANSFORMER.GetXyzPoint(polyPoint);
-                        curveList.Append(Line.CreateBound(myA, myB));
+                        XYZ segmentStart = TRANSFORMER.GetXyzPoint(previousPoint.Value);
+                        XYZ segmentEnd = TRANSFORMER.GetXyzPoint(polyPoint);
+                        curveList.Append(Line.CreateBound(segmentStart, segmentEnd));
                     }
 
-                    cached = polyPoint;
+                    previousPoint = polyPoint;
                 }
-                if (firstpoint.HasValue && cached.HasValue)
+                if (firstpoint.HasValue && previousPoint.HasValue)
                 {
                     curveList.Append(Line.CreateBound(
-                        TRANSFORMER.GetXyzPoint(cached.Value),
+                        TRANSFORMER.GetXyzPoint(previousPoint.Value),
                         TRANSFORMER.GetXyzPoint(firstpoint.Value)));
                 }
 
@@ -2835,7 +2833,7 @@ namespace Interior_View_Generator
         private static void AdjustViewPositionsForRow(IVG_ROW row)
         {
 
-            if (IVG_Parameters.DistributeFromTopLeft == true) return;
+            if (IVG_Parameters.DistributeFromTopLeft) return;
 
             // Compute the sheet center.
             double sheetCenterX = (IVG_Parameters.Sheet_Space_Start.X + IVG_Parameters.Sheet_Space_End.X) / 2;
@@ -2874,12 +2872,12 @@ namespace Interior_View_Generator
 
             // Calculate the Sheet Bounds with Offsets
             XYZ sheetZero = new XYZ(0, 0, 0);
-            XYZ myEnd = new XYZ(titleBlockBox.Min.X + IVG_Parameters.Offset_Left, titleBlockBox.Max.Y - IVG_Parameters.Offset_Top, 0);
-            XYZ myBegin = new XYZ(titleBlockBox.Max.X - IVG_Parameters.Offset_Right, titleBlockBox.Min.Y + IVG_Parameters.Offset_Bottom, 0);
+            XYZ sheetStart = new XYZ(titleBlockBox.Min.X + IVG_Parameters.Offset_Left, titleBlockBox.Max.Y - IVG_Parameters.Offset_Top, 0);
+            XYZ sheetEnd = new XYZ(titleBlockBox.Max.X - IVG_Parameters.Offset_Right, titleBlockBox.Min.Y + IVG_Parameters.Offset_Bottom, 0);
 
             // Update Sheet Space Start and End
-            IVG_Parameters.Sheet_Space_Start = myEnd;
-            IVG_Parameters.Sheet_Space_End = myBegin;
+            IVG_Parameters.Sheet_Space_Start = sheetStart;
+            IVG_Parameters.Sheet_Space_End = sheetEnd;
             IVG_Parameters.Sheet_Zero = sheetZero;
         }
 
@@ -2893,17 +2891,17 @@ namespace Interior_View_Generator
             // Pre-flight check that the views fit
             RoomDocsSheetLayoutValidation.CheckViewsFit(views);
 
-            IVG_VIEW parentViewOLD = null;
+            IVG_VIEW previousView = null;
 
             foreach (var ivgView in views)
             {
                 // Start a new sheet when the room changes (if requested)
-                if (IVG_Parameters.SeparateRoomSheets == true)
+                if (IVG_Parameters.SeparateRoomSheets)
                 {
-                    if (parentViewOLD != null)
+                    if (previousView != null)
                     {
                         // Rooms are compared by RoomElementId.
-                        if (object.Equals(parentViewOLD.RoomElementId, ivgView.RoomElementId) == false)
+                        if (!object.Equals(previousView.RoomElementId, ivgView.RoomElementId))
                         {
                             if (IVG_Parameters.Active_Sheet != null)
                             {
@@ -2915,12 +2913,12 @@ namespace Interior_View_Generator
                                 }
                                 IVG_Parameters.Active_Sheet = null;
                             }
-                        };
+                        }
                     }
                 }
 
                 {
-                    parentViewOLD = ivgView;
+                    previousView = ivgView;
 
                     if (IVG_Parameters.Active_Sheet == null)
                     {
@@ -2935,17 +2933,17 @@ namespace Interior_View_Generator
                         row.AddView_ToRow(ivgView);
                         // If the first row is rejected, Active_Sheet stays null and the next view
                         // tries a fresh sheet.
-                        if (sheet.Try_Add_Row(row) == true)
+                        if (sheet.Try_Add_Row(row))
                         {
                             sheet.UpdateNewRowLocation();
 
                             IVG_Parameters.Active_Sheet = sheet;
-                        };
+                        }
 
                     }
                     else
                     {
-                        if (ivgView.New_Row == true)
+                        if (ivgView.New_Row)
                         {
                             // The test is strictly greater, so a view exactly as tall as the
                             // remaining height goes to a new sheet.
@@ -2987,7 +2985,7 @@ namespace Interior_View_Generator
                                     IVG_Parameters.Sheet_Space_Start.Y - IVG_Parameters.Sheet_Space_End.Y);
                                 row.AddView_ToRow(ivgView);
 
-                                if (IVG_Parameters.Active_Sheet.Try_Add_Row(row) == true)
+                                if (IVG_Parameters.Active_Sheet.Try_Add_Row(row))
                                     IVG_Parameters.Active_Sheet.UpdateNewRowLocation();
                             }
                         }
@@ -3029,7 +3027,7 @@ namespace Interior_View_Generator
 
                                     row.AddView_ToRow(ivgView);
 
-                                    if (IVG_Parameters.Active_Sheet.Try_Add_Row(row) == true)
+                                    if (IVG_Parameters.Active_Sheet.Try_Add_Row(row))
                                     {
                                         IVG_Parameters.Active_Sheet.UpdateNewRowLocation();
                                     }
@@ -3565,13 +3563,13 @@ namespace Interior_View_Generator
                 string viewportTypeName = Interior_View_Generator.Properties.Settings.Default.Viewport_type;
                 string viewportTypeNameLegend = "No Title";
 
-                foreach (IVG_SHEET ivgs in IVG_Parameters.iVG_SHEETs)
+                foreach (IVG_SHEET ivgSheet in IVG_Parameters.iVG_SHEETs)
                 {
-                    Logger.Log($"Processing Sheet: {ivgs.Sheet_Number} - {ivgs.Sheet_Name}");
+                    Logger.Log($"Processing Sheet: {ivgSheet.Sheet_Number} - {ivgSheet.Sheet_Name}");
 
                     // The check runs before ViewSheet.Create, so no sheet is created for an entry
                     // without a number.
-                    if (string.IsNullOrWhiteSpace(ivgs.Sheet_Number))
+                    if (string.IsNullOrWhiteSpace(ivgSheet.Sheet_Number))
                     {
                         Logger.Log("Sheet number is empty or whitespace.");
                         throw new InvalidOperationException("Sheet number cannot be empty or contain only whitespaces.");
@@ -3587,9 +3585,9 @@ namespace Interior_View_Generator
                     Logger.Log("Created new sheet.");
 
                     // Set sheet number and name
-                    sheet.SheetNumber = ivgs.Sheet_Number;
-                    sheet.Name = ivgs.Sheet_Name;
-                    Logger.Log($"Set SheetNumber to {ivgs.Sheet_Number} and Name to {ivgs.Sheet_Name}");
+                    sheet.SheetNumber = ivgSheet.Sheet_Number;
+                    sheet.Name = ivgSheet.Sheet_Name;
+                    Logger.Log($"Set SheetNumber to {ivgSheet.Sheet_Number} and Name to {ivgSheet.Sheet_Name}");
 
                     // Set optional sheet parameters
                     string sheetUse = Interior_View_Generator.Properties.Settings.Default.Sheet_Use;
@@ -3613,7 +3611,7 @@ namespace Interior_View_Generator
                     Logger.Log("Regenerated document after setting sheet parameters.");
 
                     // Place views in each row
-                    foreach (var row in ivgs.Rows_List)
+                    foreach (var row in ivgSheet.Rows_List)
                     {
                         // Positions are computed per row first, then reflected by
                         // AdjustViewPositionsForRow, so the two must run in this order.
@@ -3727,7 +3725,7 @@ namespace Interior_View_Generator
                             Logger.Log("Regenerated document before placing legend.");
 
                             // Create viewport and store in variable for type assignment
-                            ElementType currentViewportTypeLegend = null;
+                            ElementType legendViewportType = null;
                             Autodesk.Revit.DB.Viewport viewport = Autodesk.Revit.DB.Viewport.Create(doc, sheet.Id, IVG_Parameters.LegendViewElement.Id, legendPosition);
                             if (viewport == null)
                             {
@@ -3747,17 +3745,17 @@ namespace Interior_View_Generator
                                 // the legend viewport.
                                 if (type.Name == viewportTypeNameLegend || type.Name.Contains(viewportTypeNameLegend))
                                 {
-                                    currentViewportTypeLegend = type;
+                                    legendViewportType = type;
                                     Logger.Log($"Found matching legend viewport type: {type.Name}");
 
                                     break;
                                 }
                             }
 
-                            if (currentViewportTypeLegend != null)
+                            if (legendViewportType != null)
                             {
-                                viewport.ChangeTypeId(currentViewportTypeLegend.Id);
-                                Logger.Log($"Changed legend viewport type to '{currentViewportTypeLegend.Name}'");
+                                viewport.ChangeTypeId(legendViewportType.Id);
+                                Logger.Log($"Changed legend viewport type to '{legendViewportType.Name}'");
                                 doc.Regenerate();
                                 Logger.Log("Regenerated document after changing legend viewport type.");
                             }
