@@ -334,8 +334,8 @@ namespace Interior_View_Generator
                 .Cast<View>()
                 .FirstOrDefault(v => v.IsTemplate && v.Name.Equals(viewTemplateComboBox.SelectedItem?.ToString(), StringComparison.OrdinalIgnoreCase));
 
-            string viewTypePrefix = ((Control)viewTypeComboBox).Name;
-            string settingsPrefix = viewTypePrefix.Replace("_View_Type", "");
+            string viewTypeControlName = viewTypeComboBox.Name;
+            string settingsPrefix = viewTypeControlName.Replace("_View_Type", "");
 
             // The control name drives this block. For a combo named CT_3_View_Type, the prefix
             // text box is CT_3_ViewNamePrefix and the checkbox is Dimensions_CT_3. Split('_')[1]
@@ -343,9 +343,9 @@ namespace Interior_View_Generator
             // second segment makes int.Parse throw.
             return new IVG_CREATION_TYPE(viewType, viewTemplate, newLineCheckBox.Checked, viewNameParameter, viewNameText)
             {
-                ViewNamePrefix = WpfControl(viewTypePrefix.Replace("_View_Type", "_ViewNamePrefix")).Text,
+                ViewNamePrefix = WpfControl(viewTypeControlName.Replace("_View_Type", "_ViewNamePrefix")).Text,
                 DimensionSelected = ((CheckBox)WpfControl("Dimensions_" + settingsPrefix)).Checked,
-                DimensionOptions = WpfDimensionDrawingOptions(int.Parse(viewTypePrefix.Split('_')[1]) - 1),
+                DimensionOptions = WpfDimensionDrawingOptions(int.Parse(viewTypeControlName.Split('_')[1]) - 1),
             };
         }
         /// <summary>
@@ -371,11 +371,11 @@ namespace Interior_View_Generator
 
         private void LoadViewTypeDropdowns()
         {
-            string[] materialTypeNames = IVG_ViewCreationUtils.GetViewTypes(doc, ViewFamily.Elevation)
+            string[] elevationTypes = IVG_ViewCreationUtils.GetViewTypes(doc, ViewFamily.Elevation)
                                                                .Select(t => t.Name)
                                                                .ToArray();
             EV_ViewType_Drop.Items.Clear();
-            EV_ViewType_Drop.Items.AddRange(materialTypeNames);
+            EV_ViewType_Drop.Items.AddRange(elevationTypes);
             // The saved name is resolved against the document first. When that type no longer
             // exists, null is passed to SelectComboOrFirst.
             SelectComboOrFirst(EV_ViewType_Drop, IVG_ViewCreationUtils.FindViewTypeByName(doc, ViewFamily.Elevation, Properties.Settings.Default.EV_ViewType)?.Name);
@@ -439,12 +439,10 @@ namespace Interior_View_Generator
                 // AsDouble returns Revit internal units (feet for lengths). It is formatted with
                 // the invariant culture so the separator is always a dot.
                 case StorageType.Double:
-                    double val = param.AsDouble();
-                    return val.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    return param.AsDouble().ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                 case StorageType.Integer:
-                    int intVal = param.AsInteger();
-                    return intVal.ToString();
+                    return param.AsInteger().ToString();
 
                 // An id that resolves to no element falls back to the raw numeric id. For example,
                 // an unset reference gives "-1".
@@ -566,7 +564,7 @@ namespace Interior_View_Generator
         {
             Viewport_type.Items.Clear();
 
-            // 1) Collect all ElementTypes whose FamilyName == "Viewport"
+            // Collect all ElementTypes whose FamilyName == "Viewport"
             var viewportTypes = new FilteredElementCollector(doc)
                 .OfClass(typeof(ElementType))
                 .Cast<ElementType>()
@@ -712,10 +710,10 @@ namespace Interior_View_Generator
             }
         }
 
-        private IEnumerable<GraphicsStyle> GetAllDetailLineStyles(Document d)
+        private IEnumerable<GraphicsStyle> GetAllDetailLineStyles(Document document)
         {
             // Built-in Lines category
-            Category linesCat = d.Settings.Categories
+            Category linesCat = document.Settings.Categories
                                         .get_Item(BuiltInCategory.OST_Lines);
 
             // Each subcategory is a line style (thin, medium, heavy, custom, etc.)
@@ -732,7 +730,7 @@ namespace Interior_View_Generator
             }
         }
 
-        private GraphicsStyle GetLineStyleByName(Document d, string name)
+        private GraphicsStyle GetLineStyleByName(Document document, string name)
         {
             // Blank names return null without scanning. Otherwise the first case-insensitive match
             // wins, or null if none matches.
@@ -740,7 +738,7 @@ namespace Interior_View_Generator
                 return null;
 
             // first exact / case-insensitive match
-            return GetAllDetailLineStyles(d)
+            return GetAllDetailLineStyles(document)
                    .FirstOrDefault(x =>
                        x.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
         }

@@ -23,10 +23,10 @@ namespace Interior_View_Generator
             EV_LINE_LEFT_Drop.Items.Clear();
             EV_LINE_RIGHT_Drop.Items.Clear();
 
-            EV_LINE_TOP_Drop.Items.AddRange(allLineStyleNames.ToArray());
-            EV_LINE_BOTTOM_Drop.Items.AddRange(allLineStyleNames.ToArray());
-            EV_LINE_LEFT_Drop.Items.AddRange(allLineStyleNames.ToArray());
-            EV_LINE_RIGHT_Drop.Items.AddRange(allLineStyleNames.ToArray());
+            EV_LINE_TOP_Drop.Items.AddRange(allLineStyleNames);
+            EV_LINE_BOTTOM_Drop.Items.AddRange(allLineStyleNames);
+            EV_LINE_LEFT_Drop.Items.AddRange(allLineStyleNames);
+            EV_LINE_RIGHT_Drop.Items.AddRange(allLineStyleNames);
 
             // An empty style list leaves the elevation line dropdowns unselected; the offset boxes
             // below are filled either way.

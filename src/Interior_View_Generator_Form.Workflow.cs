@@ -21,7 +21,7 @@ namespace Interior_View_Generator
         private Label presetStatus;
         private Dictionary<Room3DDirection, RadioButton> room3DDirections = new Dictionary<Room3DDirection, RadioButton>();
         private NumericUpDown room3DFrontCut;
-        private NumericUpDown room3DCut;
+        private NumericUpDown room3DTopCut;
         private NumericUpDown room3DMargin;
         private NumericUpDown room3DBottom;
         private NumericUpDown room3DElevation;
@@ -78,16 +78,16 @@ namespace Interior_View_Generator
                 // Single throws unless exactly one original checkbox reads "1" through "6", the
                 // designer's texts of the row checkboxes CT_1 to CT_6. Renaming or duplicating one
                 // of those checkboxes breaks form setup.
-                var selected = checks.Single(c => c.Text == i.ToString());
+                var rowCheck = checks.Single(c => c.Text == i.ToString());
                 var prefixText = new TextBox
                 {
                     Name = "CT_" + i + "_ViewNamePrefix",
                     Text = string.Empty,
-                    Enabled = selected.Checked
+                    Enabled = rowCheck.Checked
                 };
                 // The checkbox and text box are declared inside the loop, so each handler toggles
                 // only its own type's prefix box.
-                selected.CheckedChanged += (s, e) => prefixText.Enabled = selected.Checked;
+                rowCheck.CheckedChanged += (s, e) => prefixText.Enabled = rowCheck.Checked;
                 namingPage.Controls.Add(prefixText);
             }
 
@@ -243,8 +243,7 @@ namespace Interior_View_Generator
             room3DEnabled = new CheckBox { Name = "Room3DEnabled", Text = "Include one 3D view per room", AutoSize = true, Location = new Point(20, 18) };
             page.Controls.Add(room3DEnabled);
 
-            var inside = new Label { Text = "Camera direction relative to the room", AutoSize = true, Location = new Point(20, 54) };
-            page.Controls.Add(inside);
+            page.Controls.Add(new Label { Text = "Camera direction relative to the room", AutoSize = true, Location = new Point(20, 54) });
             var compass = new TableLayoutPanel
             {
                 Location = new Point(20, 84), Size = new Size(280, 150),
@@ -277,7 +276,7 @@ namespace Interior_View_Generator
             room3DCutWalls = new CheckBox { Name = "Room3DCutWalls", Text = "Cut walls facing the camera", Checked = true, AutoSize = true, Location = new Point(20, 344) };
             page.Controls.Add(room3DCutWalls);
 
-            room3DCut = AddNumber(page, "Room3DTopCut", "Top cut (mm)", 84, 0, 20000, 200);
+            room3DTopCut = AddNumber(page, "Room3DTopCut", "Top cut (mm)", 84, 0, 20000, 200);
             room3DMargin = AddNumber(page, "Room3DMargin", "Room margin (mm)", 160, 0, 10000, 150);
             room3DBottom = AddNumber(page, "Room3DBottom", "Bottom margin (mm)", 198, 0, 10000, 50);
             room3DElevation = AddNumber(page, "Room3DElevation", "Camera elevation (°)", 236, 5, 85, 35.264M);
@@ -339,7 +338,7 @@ namespace Interior_View_Generator
             room3DDirections[options.Direction].Checked = true;
             // A stored value outside a control's Minimum/Maximum makes this assignment throw, and
             // nothing here catches it.
-            room3DCut.Value = (decimal)options.TopCutMillimetres;
+            room3DTopCut.Value = (decimal)options.TopCutMillimetres;
             room3DMargin.Value = (decimal)options.MarginMillimetres;
             room3DBottom.Value = (decimal)options.BottomMarginMillimetres;
             room3DElevation.Value = (decimal)options.CameraElevationDegrees;
@@ -358,7 +357,7 @@ namespace Interior_View_Generator
             {
                 Enabled = room3DEnabled.Checked,
                 Direction = room3DDirections.First(pair => pair.Value.Checked).Key,
-                TopCutMillimetres = (double)room3DCut.Value,
+                TopCutMillimetres = (double)room3DTopCut.Value,
                 MarginMillimetres = (double)room3DMargin.Value,
                 BottomMarginMillimetres = (double)room3DBottom.Value,
                 CameraElevationDegrees = (double)room3DElevation.Value,
@@ -393,7 +392,7 @@ namespace Interior_View_Generator
                 if (dialog.ShowDialog(this) != DialogResult.OK) return;
                 // Only the documentation and sheet pages are captured, which includes the Room 3D
                 // page nested under documentation. The room selection is not part of a preset.
-                try { RoomDocsPresets.Save(dialog.FileName, RoomDocsPresets.Capture(new Control[] { documentationPage, sheetsPage })); presetStatus.Text = "Preset saved"; }
+                try { RoomDocsPresets.Save(dialog.FileName, RoomDocsPresets.Capture(documentationPage, sheetsPage)); presetStatus.Text = "Preset saved"; }
                 catch (Exception ex) { MessageBox.Show(this, ex.Message, "Could not save preset", MessageBoxButtons.OK, MessageBoxIcon.Error); }
             }
         }
@@ -406,7 +405,7 @@ namespace Interior_View_Generator
                 try
                 {
                     // If Load or Apply throws, missingPresetChoices keeps its previous value.
-                    missingPresetChoices = RoomDocsPresets.Apply(RoomDocsPresets.Load(dialog.FileName), new Control[] { documentationPage, sheetsPage });
+                    missingPresetChoices = RoomDocsPresets.Apply(RoomDocsPresets.Load(dialog.FileName), documentationPage, sheetsPage);
                     // A non-empty list means the preset named resources this project does not
                     // contain, and replacements must be chosen before generating.
                     presetStatus.Text = missingPresetChoices.Count == 0 ? "Preset loaded" : "Choose replacements for missing project resources";

@@ -196,7 +196,7 @@ namespace Interior_View_Generator
         /// Step 1 maps to the documentation page and any other step to the sheets page. "Naming" is
         /// renamed to "View naming" only on step 1.
         /// </summary>
-        internal Control WpfPage(int step, string section) { return ((step == 1 ? documentationPage : sheetsPage).Controls.OfType<TabControl>().First().TabPages.Cast<TabPage>().First(p => p.Text == (section == "Naming" && step == 1 ? "View naming" : section))); }
+        internal Control WpfPage(int step, string section) { return (step == 1 ? documentationPage : sheetsPage).Controls.OfType<TabControl>().First().TabPages.Cast<TabPage>().First(p => p.Text == (section == "Naming" && step == 1 ? "View naming" : section)); }
         internal string WpfLabel(Control control)
         {
             // Check boxes and radio buttons carry their own text, so they get no separate label.
@@ -276,7 +276,7 @@ namespace Interior_View_Generator
         internal List<string> LoadWpfPreset(string path)
         {
             var preset = RoomDocsPresets.Load(path);
-            missingPresetChoices = RoomDocsPresets.Apply(preset, new Control[] { documentationPage, sheetsPage });
+            missingPresetChoices = RoomDocsPresets.Apply(preset, documentationPage, sheetsPage);
             // For format 2 or later the standalone Room 3D box is cleared, so MigrateWpfLegacy3D
             // only converts it for older presets.
             if (preset.FormatVersion >= 2) room3DEnabled.Checked = false;
@@ -284,7 +284,7 @@ namespace Interior_View_Generator
         }
         internal void SaveWpfPreset(string path)
         {
-            RoomDocsPresets.Save(path, RoomDocsPresets.Capture(new Control[] { documentationPage, sheetsPage }));
+            RoomDocsPresets.Save(path, RoomDocsPresets.Capture(documentationPage, sheetsPage));
         }
         internal bool WpfPaddingValid()
         {
@@ -328,9 +328,9 @@ namespace Interior_View_Generator
             rowTemplate.SelectedItem = room3DTemplate.SelectedItem;
             // A blank legacy template leaves the row template blank as well.
             if (room3DTemplate.SelectedIndex < 0) rowTemplate.SelectedIndex = -1;
-            var name = (ComboBox)WpfControl(row + "_ViewNameParameter");
+            var nameParameter = (ComboBox)WpfControl(row + "_ViewNameParameter");
             // Keeps the current name parameter when "Number" is not offered.
-            if (name.Items.Contains("Number")) name.SelectedItem = "Number";
+            if (nameParameter.Items.Contains("Number")) nameParameter.SelectedItem = "Number";
             WpfControl(row + "_ViewNameText").Text = room3DPrefix.Text;
             ((CheckBox)WpfControl(row + "_New_line")).Checked = room3DNewRow.Checked;
             ((CheckBox)WpfControl(row)).Checked = true;
@@ -423,19 +423,19 @@ namespace Interior_View_Generator
         {
             // 0-based indices of rows that are ticked, have a dimensionable type and have their
             // dimension box ticked.
-            var enabled = Enumerable.Range(0, 6)
+            var enabledRows = Enumerable.Range(0, 6)
                 .Where(i => ((CheckBox)WpfControl("CT_" + (i + 1))).Checked &&
                     new[] { "Floor_Plan", "Elevation_by_marker", "Elevation_by_wall" }.Contains(Convert.ToString(((ComboBox)WpfControl("CT_" + (i + 1) + "_View_Type")).SelectedItem)) &&
                     WpfDimensionDrawings[i].Checked)
                 .ToList();
-            foreach (int index in enabled)
+            foreach (int index in enabledRows)
             {
                 try { RoomDocsDimensions.Validate(doc, WpfDimensionDrawingOptions(index)); }
                 catch (InvalidOperationException ex) { throw new InvalidOperationException("Drawing " + (index + 1) + ": " + ex.Message); }
             }
             // Only the first enabled drawing's options are returned. With none, Enabled mirrors
             // the master box alone, which the caller then rejects when no created view qualifies.
-            return enabled.Count > 0 ? WpfDimensionDrawingOptions(enabled[0]) : new RoomDocsDimensionOptions { Enabled = WpfDimensionsEnabled.Checked };
+            return enabledRows.Count > 0 ? WpfDimensionDrawingOptions(enabledRows[0]) : new RoomDocsDimensionOptions { Enabled = WpfDimensionsEnabled.Checked };
         }
 
         private void InitializeTagControls(TabControl tabs)

@@ -21,7 +21,7 @@ public partial class Interior_View_Generator_Form : Form
     
     Document? _doc;  
     private Autodesk.Revit.ApplicationServices.Application app;
-    private List<Room> collector_filtered;
+    private List<Room> projectRooms;
     
     
     public Interior_View_Generator_Form(Autodesk.Revit.DB.Document doc1, Autodesk.Revit.ApplicationServices.Application app1)
@@ -40,8 +40,8 @@ public partial class Interior_View_Generator_Form : Form
 
         // Padding boxes are filtered twice. KeyPress blocks typed keys, and TextChanged also
         // cleans pasted text, which does not raise KeyPress per character.
-        Sheet_Numbering_Padding.KeyPress += Sheet_Naming_Padding_KeyPress;
-        Sheet_Naming_Padding.KeyPress += Sheet_Naming_Padding_KeyPress;
+        Sheet_Numbering_Padding.KeyPress += Sheet_Padding_KeyPress;
+        Sheet_Naming_Padding.KeyPress += Sheet_Padding_KeyPress;
 
         Sheet_Numbering_Padding.TextChanged += Sheet_Padding_TextChanged;
         Sheet_Naming_Padding.TextChanged += Sheet_Padding_TextChanged;
@@ -50,11 +50,10 @@ public partial class Interior_View_Generator_Form : Form
         _doc = doc1;
         doc = doc1;
 
-        FilteredElementCollector collector = new FilteredElementCollector(_doc);
         // Rooms are collected once, here. ToList makes a snapshot that later model changes do not
         // update.
-        collector_filtered = collector.OfCategory(BuiltInCategory.OST_Rooms).Cast<Room>().ToList();
-        // Kept last so that app, doc, _doc and collector_filtered are assigned before it runs.
+        projectRooms = new FilteredElementCollector(_doc).OfCategory(BuiltInCategory.OST_Rooms).Cast<Room>().ToList();
+        // Kept last so that app, doc, _doc and projectRooms are assigned before it runs.
         InitializeRoomDocsWorkflow();
     }
 
@@ -95,7 +94,7 @@ public partial class Interior_View_Generator_Form : Form
     /// Padding is entered as a run of '0' characters. The box can still be left empty with
     /// backspace.
     /// </summary>
-    private void Sheet_Naming_Padding_KeyPress(object? sender, KeyPressEventArgs e)
+    private void Sheet_Padding_KeyPress(object? sender, KeyPressEventArgs e)
     {        
         // Allow control characters such as backspace  
         if (char.IsControl(e.KeyChar))
@@ -142,7 +141,7 @@ public partial class Interior_View_Generator_Form : Form
     private void UpdateElevationControls()
     {
         // Checks all six slots whether or not the slot's checkbox is ticked.
-        bool toggle = CT_1_View_Type.SelectedItem?.ToString() == "Elevation_by_wall" ||
+        bool isElevationSelected = CT_1_View_Type.SelectedItem?.ToString() == "Elevation_by_wall" ||
                       CT_2_View_Type.SelectedItem?.ToString() == "Elevation_by_wall" ||
                       CT_3_View_Type.SelectedItem?.ToString() == "Elevation_by_wall" ||
                       CT_4_View_Type.SelectedItem?.ToString() == "Elevation_by_wall" ||
@@ -155,8 +154,8 @@ public partial class Interior_View_Generator_Form : Form
                       CT_5_View_Type.SelectedItem?.ToString() == "Elevation_by_marker" ||
                       CT_6_View_Type.SelectedItem?.ToString() == "Elevation_by_marker"; 
 
-        label21.Enabled = toggle;
-        Views_Min_Elevation_Width.Enabled = toggle;
+        label21.Enabled = isElevationSelected;
+        Views_Min_Elevation_Width.Enabled = isElevationSelected;
     }
 
     private void InitializeComboBoxEvents()
@@ -194,7 +193,7 @@ public partial class Interior_View_Generator_Form : Form
     private void PopulateViewNameParameters()
     {
         // Names come from the first room only. With no rooms, the six boxes are left as they are.
-        Room? firstRoom = collector_filtered.FirstOrDefault();
+        Room? firstRoom = projectRooms.FirstOrDefault();
         if (firstRoom == null)
             return;
 
