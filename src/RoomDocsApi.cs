@@ -522,10 +522,10 @@ namespace Interior_View_Generator
 
                     // A non-null result is the message explaining why the legacy 3D settings could
                     // not be migrated, and it is reported as the error.
-                    var legacyCamera = form.MigrateWpfLegacy3D();
-                    if (legacyCamera != null)
+                    var migrationError = form.MigrateWpfLegacy3D();
+                    if (migrationError != null)
                     {
-                        throw new InvalidOperationException(legacyCamera);
+                        throw new InvalidOperationException(migrationError);
                     }
 
                     // Rooms match by UniqueId or by number. A null room number is compared as "",
@@ -740,14 +740,14 @@ namespace Interior_View_Generator
                         }
 
                         // Room tags are never placed on elevations, even if the rule asks for it.
-                        bool room = category.Key == "Rooms";
+                        bool isRoomCategory = category.Key == "Rooms";
                         tagging.Rules.Add(new RoomDocsTagRule
                         {
                             CategoryKey = category.Key,
                             TypeId = type.Id,
                             FloorPlan = rule.FloorPlan ?? true,
                             CeilingPlan = rule.CeilingPlan ?? false,
-                            Elevations = !room && (rule.Elevations ?? false),
+                            Elevations = !isRoomCategory && (rule.Elevations ?? false),
                             Leader = rule.Leader,
                             Vertical = rule.Vertical,
                             Position = Choice(rule.Position, RoomDocsTagging.PositionNames, 0, "Tags " + category.Name + " position")
@@ -812,11 +812,11 @@ namespace Interior_View_Generator
                 // enabled.
                 foreach (var type in IVG_Parameters.Creation_Types ?? new List<IVG_CREATION_TYPE>())
                 {
-                    bool horizontalView = type.ViewType == IVG_ViewType.Floor_Plan
+                    bool takesDimensions = type.ViewType == IVG_ViewType.Floor_Plan
                         || type.ViewType == IVG_ViewType.Elevation_by_marker
                         || type.ViewType == IVG_ViewType.Elevation_by_wall;
-                    type.DimensionSelected = horizontalView && requestDimensions.Enabled;
-                    type.DimensionOptions = horizontalView ? dimensions : null;
+                    type.DimensionSelected = takesDimensions && requestDimensions.Enabled;
+                    type.DimensionOptions = takesDimensions ? dimensions : null;
                 }
             }
         }

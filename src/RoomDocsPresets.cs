@@ -110,8 +110,8 @@ public static class RoomDocsPresets
             if (!preset.Values.Any(e => e.Name == pair.Key)) pair.Value.Text = "";
         foreach (var pair in controls.Where(c => c.Key.StartsWith("Dimensions_CT_")))
             if (!preset.Values.Any(e => e.Name == pair.Key)) ((CheckBox)pair.Value).Checked = true;
-        if (controls.TryGetValue("Dimensions_Enabled", out var d) && !preset.Values.Any(e => e.Name == "Dimensions_Enabled")) ((CheckBox)d).Checked = false;
-        if (controls.TryGetValue("Tags_Enabled", out var tg) && !preset.Values.Any(e => e.Name == "Tags_Enabled")) ((CheckBox)tg).Checked = false;
+        if (controls.TryGetValue("Dimensions_Enabled", out var dimensionsEnabled) && !preset.Values.Any(e => e.Name == "Dimensions_Enabled")) ((CheckBox)dimensionsEnabled).Checked = false;
+        if (controls.TryGetValue("Tags_Enabled", out var tagsEnabled) && !preset.Values.Any(e => e.Name == "Tags_Enabled")) ((CheckBox)tagsEnabled).Checked = false;
         if (controls.TryGetValue("Sheet_RoomPacking", out var packing) && !preset.Values.Any(e => e.Name == "Sheet_RoomPacking")) ((ComboBox)packing).SelectedIndex = 0;
         // The stable sort applies checked radio buttons last. Unchecking a sibling afterwards
         // would otherwise leave its group with nothing selected.

@@ -66,7 +66,7 @@ namespace Interior_View_Generator
                                     if (style == null) {
                                         RoomDocsUi.Show("IVG", "Line style '" + global::Interior_View_Generator.Properties.Settings.Default.FP_LINE + "' was not found. Skipping FP masking.");
                                     } else {
-                                        double offset = 50;
+                                        double offset = IVG_ViewCreationUtils.MASK_FRAME_OFFSET_CM;
                                         foreach (var ivg in ivg_views) {
                                             var fpView = ivg.Revit_View as ViewPlan; if (fpView == null) { continue; }
                                             // A masking failure is reported for that view only,
@@ -96,13 +96,13 @@ namespace Interior_View_Generator
                                     if (style == null) {
                                         RoomDocsUi.Show("IVG", "Line style '" + global::Interior_View_Generator.Properties.Settings.Default.CP_LINE + "' was not found. Skipping CP masking.");
                                     } else {
-                                        double offset = 50;
+                                        double offset = IVG_ViewCreationUtils.MASK_FRAME_OFFSET_CM;
                                         foreach (var ivg in ivg_views) {
                                             var cpView = ivg.Revit_View as ViewPlan; if (cpView == null) { continue; }
                                             try {
                                                 var fr = IVG_ViewCreationUtils.CreateFilledRegionAroundRoom(doc, cpView, room, offset, true, null);
                                                 IVG_ViewCreationUtils.SetSketchLineStyles(doc, fr, style, null, null, null, null);
-                                            } catch (Exception ex) { RoomDocsUi.Show("IVG", "CP masking failed in '" + (cpView != null ? cpView.Name : null) + "': " + ex.Message); }
+                                            } catch (Exception ex) { RoomDocsUi.Show("IVG", "CP masking failed in '" + cpView.Name + "': " + ex.Message); }
                                         }
                                     }
                                     doc.Regenerate();
@@ -204,7 +204,7 @@ namespace Interior_View_Generator
 
                 // Every view/sheet that exists now but not in the pre-run snapshot is one this run created.
                 foreach (View v in from View v in new FilteredElementCollector(doc).OfClass(typeof(View)) where !preRun.Contains(RoomDocsIds.Value(v.Id)) select v) {
-                    if (v is ViewSheet) { result.CreatedSheetIds.Add(v.Id); } else { result.CreatedViewIds.Add((v).Id); }
+                    if (v is ViewSheet) { result.CreatedSheetIds.Add(v.Id); } else { result.CreatedViewIds.Add(v.Id); }
                 }
                 // This must be read before the finally disposes the scope, because disposal
                 // restores the previous list.

@@ -213,8 +213,8 @@ public static class RoomDocsTagging
               occupied, rule.Leader, result, room.Number, category.Name);
             // A later rule for the same element then counts it as already tagged.
             tagged.Add(element.Id);
-            if (tag is RoomTag roomTag2)
-              preexistingRoomTags.Add(roomTag2);
+            if (tag is RoomTag createdRoomTag)
+              preexistingRoomTags.Add(createdRoomTag);
             result.Created++;
           }
           catch (System.Exception ex)
@@ -231,11 +231,11 @@ public static class RoomDocsTagging
     return result;
   }
 
-  private static bool Belongs(FamilyInstance element, Room room, Phase phase, string category)
+  private static bool Belongs(FamilyInstance element, Room room, Phase phase, string categoryKey)
   {
     // Doors and windows use their from/to rooms, other families their host room. A geometric test
     // is used only when the phase lookup finds none.
-    if (category == "Doors" || category == "Windows")
+    if (categoryKey == "Doors" || categoryKey == "Windows")
     {
       Room from = element.get_FromRoom(phase), to = element.get_ToRoom(phase);
       if (from != null || to != null)
@@ -250,22 +250,22 @@ public static class RoomDocsTagging
     BoundingBoxXYZ box = element.get_BoundingBox(null);
     if (box == null)
       return false;
-    XYZ c = box.Transform.OfPoint((box.Min + box.Max) * .5);
+    XYZ centre = box.Transform.OfPoint((box.Min + box.Max) * .5);
     // IsPointInRoom needs a height inside the room volume. Probing 1 ft above the room's location
     // point keeps the test off the floor plane.
     double z = ((LocationPoint)room.Location).Point.Z + 1.0;
-    if (room.IsPointInRoom(new XYZ(c.X, c.Y, z)))
+    if (room.IsPointInRoom(new XYZ(centre.X, centre.Y, z)))
       return true;
-    if (category == "Doors" || category == "Windows")
+    if (categoryKey == "Doors" || categoryKey == "Windows")
     {
       // Doors and windows sit on the room boundary. So four points 0.75 ft away along the model X
       // and Y axes are also probed, not along the wall normal.
       double[] off = { .75, -.75 };
       foreach (double dx in off)
-        if (room.IsPointInRoom(new XYZ(c.X, c.Y, z) + new XYZ(dx, 0, 0)))
+        if (room.IsPointInRoom(new XYZ(centre.X, centre.Y, z) + new XYZ(dx, 0, 0)))
           return true;
       foreach (double dy in off)
-        if (room.IsPointInRoom(new XYZ(c.X, c.Y, z) + new XYZ(0, dy, 0)))
+        if (room.IsPointInRoom(new XYZ(centre.X, centre.Y, z) + new XYZ(0, dy, 0)))
           return true;
     }
     return false;
@@ -302,7 +302,7 @@ public static class RoomDocsTagging
     // Existing tag heads are tiny, so approximate their real text envelope from head/orientation.
     if (element is IndependentTag || element is RoomTag)
     {
-      XYZ h = element is RoomTag room ? room.TagHeadPosition : ((IndependentTag)element).TagHeadPosition;
+      XYZ h = element is RoomTag roomTag ? roomTag.TagHeadPosition : ((IndependentTag)element).TagHeadPosition;
       if (h == null)
         return null;
       TagHalfSize(element, view, out double hw, out double hh);
@@ -331,16 +331,16 @@ public static class RoomDocsTagging
 
   private static void TagHalfSize(Element tag, View view, out double halfW, out double halfH)
   {
-    double scaleFactor = (double)view.Scale / 304.8;
+    double scaleFactor = view.Scale / 304.8;
     // Defaults of 8 × 2 mm on paper are used when the tag has no bounding box in the view.
     halfW = 8.0 * scaleFactor;
     halfH = 2.0 * scaleFactor;
-    BoundingBoxXYZ vb = tag.get_BoundingBox(view);
-    if (vb == null)
+    BoundingBoxXYZ box = tag.get_BoundingBox(view);
+    if (box == null)
       return;
-    List<XYZ> c = new() { vb.Transform.OfPoint(vb.Min), vb.Transform.OfPoint(vb.Max) };
-    double dU = System.Math.Abs((c[1] - c[0]).DotProduct(view.RightDirection)) / 2.0;
-    double dV = System.Math.Abs((c[1] - c[0]).DotProduct(view.UpDirection)) / 2.0;
+    List<XYZ> corners = new() { box.Transform.OfPoint(box.Min), box.Transform.OfPoint(box.Max) };
+    double dU = System.Math.Abs((corners[1] - corners[0]).DotProduct(view.RightDirection)) / 2.0;
+    double dV = System.Math.Abs((corners[1] - corners[0]).DotProduct(view.UpDirection)) / 2.0;
     // A vertical (rotated) tag's text runs up the view, not across it
     if (tag is IndependentTag rotTag && rotTag.TagOrientation == TagOrientation.Vertical)
       (dU, dV) = (dV, dU);
@@ -381,25 +381,25 @@ public static class RoomDocsTagging
 
   private static void Head(Element tag, XYZ point)
   {
-    if (tag is RoomTag room)
-      room.TagHeadPosition = point;
+    if (tag is RoomTag roomTag)
+      roomTag.TagHeadPosition = point;
     else
       ((IndependentTag)tag).TagHeadPosition = point;
   }
 
-  private static void Place(Document doc, Element tag, View view, XYZ anchor, Rect element, int position,
-    List<Rect> occupied, bool leader, RoomDocsTagResult result, string room, string category)
+  private static void Place(Document doc, Element tag, View view, XYZ anchor, Rect elementBounds, int position,
+    List<Rect> occupied, bool leader, RoomDocsTagResult result, string roomNumber, string categoryName)
   {
     // Revit lengths are in feet; this converts paper millimetres, which are then multiplied by the
     // view scale.
-    const double mm = (double)1 / 304.8;
+    const double mm = 1 / 304.8;
     double step = 4.0 * mm * view.Scale, gap = 0.7 * mm * view.Scale, halfW, halfH;
     TagHalfSize(tag, view, out halfW, out halfH);
     double ax = (anchor - view.Origin).DotProduct(view.RightDirection), ay = (anchor - view.Origin).DotProduct(view.UpDirection);
     // Maps view (u, v) back to a model point at the anchor's depth.
     System.Func<double, double, XYZ> at = (u, v) => anchor + view.RightDirection * (u - ax) + view.UpDirection * (v - ay);
     List<XYZ> heads = new();
-    Rect fp = element ?? new Rect { X1 = ax, X2 = ax, Y1 = ay, Y2 = ay };
+    Rect fp = elementBounds ?? new Rect { X1 = ax, X2 = ax, Y1 = ay, Y2 = ay };
     double minBox = 25.0 * mm * view.Scale;
     // Caps the reach to half of a 25 mm paper box around the anchor, so a large element does not
     // push its tag far away. Example: at scale 50 the box is 4.1 ft, so top is at most 2.05 ft
@@ -416,11 +416,11 @@ public static class RoomDocsTagging
       {
         double clearance = gap + i * step;
         if (d == 1)
-          heads.Add(at.Invoke(ax, ay + (i == 0 ? 0 : (i % 2 == 1 ? 1 : -1) * step)));
-        if (d == 2) heads.Add(at.Invoke(ax, top + halfH + clearance));
-        if (d == 3) heads.Add(at.Invoke(ax, bottom - halfH - clearance));
-        if (d == 4) heads.Add(at.Invoke(leftEnd - halfW - clearance, ay));
-        if (d == 5) heads.Add(at.Invoke(rightEnd + halfW + clearance, ay));
+          heads.Add(at(ax, ay + (i == 0 ? 0 : (i % 2 == 1 ? 1 : -1) * step)));
+        if (d == 2) heads.Add(at(ax, top + halfH + clearance));
+        if (d == 3) heads.Add(at(ax, bottom - halfH - clearance));
+        if (d == 4) heads.Add(at(leftEnd - halfW - clearance, ay));
+        if (d == 5) heads.Add(at(rightEnd + halfW + clearance, ay));
       }
     };
     // Direction codes match PositionNames indexes: 1 Centre, 2 Above, 3 Below, 4 Left, 5 Right.
@@ -438,7 +438,7 @@ public static class RoomDocsTagging
     for (int i = 0; i < encircling.Length; i += 2)
       heads.Add(anchor + view.RightDirection * (encircling[i] * step) + view.UpDirection * (encircling[i + 1] * step));
     // A centred tag may cover its element; other positions must stay off it
-    List<Rect> blockers = element == null || position == 1 ? occupied : occupied.Concat(new[] { element }).ToList();
+    List<Rect> blockers = elementBounds == null || position == 1 ? occupied : occupied.Concat(new[] { elementBounds }).ToList();
     XYZ chosen = null, best = null;
     double bestOverlap = double.MaxValue;
     System.Func<XYZ, Rect> boundsAt = h =>
@@ -484,13 +484,13 @@ public static class RoomDocsTagging
       // With no in-crop head at all, the tag stays at its anchor. Either way the spot is listed
       // for review.
       chosen = best ?? anchor;
-      result.Review.Add(room + " / " + view.Name + " / " + category + ": crowded or clipped tag placement; adjust manually.");
+      result.Review.Add(roomNumber + " / " + view.Name + " / " + categoryName + ": crowded or clipped tag placement; adjust manually.");
     }
     Head(tag, chosen);
     doc.Regenerate();
     // A tag whose anchor is outside the crop is still placed but listed for review.
     if (!InCrop(view, anchor))
-      result.Review.Add(room + " / " + view.Name + " / " + category + ": tag anchor outside crop; review visibility.");
+      result.Review.Add(roomNumber + " / " + view.Name + " / " + categoryName + ": tag anchor outside crop; review visibility.");
     // occupied is shared by all rules in this view, so later tags avoid this one.
     occupied.Add(boundsAt(chosen));
   }
