@@ -68,13 +68,13 @@ namespace Interior_View_Generator
                 Sheet_Height_Left -= rowHeight + IVG_Parameters.Spacing_Vertical;
 
                 // Check if current new room ID has already been added to sheet. If not add it.
-                if (List_Room_Number.Contains(row.Room_Number) == false)
+                if (!List_Room_Number.Contains(row.Room_Number))
                 {
                     // A row carries only its last view's number and name, while RoomElementIds
                     // below covers every room in it.
                     List_Room_Number.Add(row.Room_Number);
                 }
-                if (List_Room_Name.Contains(row.Room_Name) == false)
+                if (!List_Room_Name.Contains(row.Room_Name))
                 {
                     List_Room_Name.Add(row.Room_Name);
                 }

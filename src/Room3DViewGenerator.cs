@@ -244,7 +244,7 @@ namespace Interior_View_Generator
         private static void SetOrientation(View3D view, BoundingBoxXYZ box,
             Room3DOptions options)
         {
-            XYZ local = box.Transform.OfPoint((box.Min + box.Max) * 0.5);
+            XYZ centre = box.Transform.OfPoint((box.Min + box.Max) * 0.5);
             double opticalAngle = (int)options.Direction * Math.PI / 4.0;
             double elevation = options.CameraElevationDegrees * Math.PI / 180.0;
             double x = Math.Cos(opticalAngle) * Math.Cos(elevation);
@@ -261,7 +261,7 @@ namespace Interior_View_Generator
             // The eye sits at twice the box diagonal from the centre, but never closer than 1
             // internal unit.
             double size = Math.Max(1, (box.Max - box.Min).GetLength() * 2.0);
-            view.SetOrientation(new ViewOrientation3D(local + viewDirectionWorld * size, up, viewDirection));
+            view.SetOrientation(new ViewOrientation3D(centre + viewDirectionWorld * size, up, viewDirection));
         }
 
         private static void FitCrop(View3D view, BoundingBoxXYZ box)

@@ -33,8 +33,8 @@ public sealed class RoomDocsContactWindow : Window
             // Self-closing Image elements are stripped before parsing. Only the root element's
             // Resources are kept, so the window gets the shared styles and none of the markup's
             // content.
-            string resources = Regex.Replace(r.ReadToEnd(), "<Image\\b[^>]*/>", "");
-            Resources = ((FrameworkElement)XamlReader.Parse(resources)).Resources;
+            string markup = Regex.Replace(r.ReadToEnd(), "<Image\\b[^>]*/>", "");
+            Resources = ((FrameworkElement)XamlReader.Parse(markup)).Resources;
         }
         // The caption height equals the 72-unit header row, so the whole dark header drags the
         // borderless window.
@@ -72,9 +72,9 @@ public sealed class RoomDocsContactWindow : Window
         Button site = new Button { Content = "roomdocs.example" };
         site.Click += (s, e) => Open("https://roomdocs.example");
         actions.Children.Add(site);
-        Button close2 = new Button { Content = "Close", IsCancel = true, Margin = new Thickness(8,0,0,0) };
-        close2.Click += (s, e) => Close();
-        actions.Children.Add(close2);
+        Button footerClose = new Button { Content = "Close", IsCancel = true, Margin = new Thickness(8,0,0,0) };
+        footerClose.Click += (s, e) => Close();
+        actions.Children.Add(footerClose);
         body.Children.Add(actions);
         root.Children.Add(body);
         Content = root;

@@ -133,14 +133,14 @@ public static class RoomDocsDimensions
                 // When the flag is true, this pass handles options.Horizontal. Each orientation
                 // gets its own sub-transaction, so a failed height does not undo a width that was
                 // already placed.
-                foreach (var vertical in new[] { true, false })
+                foreach (var horizontal in new[] { true, false })
                 {
-                    if (vertical ? !options.Horizontal : !options.Vertical) continue;
+                    if (horizontal ? !options.Horizontal : !options.Vertical) continue;
                     var single = new RoomDocsDimensionOptions
                     {
                         Enabled = true,
-                        Horizontal = vertical,
-                        Vertical = !vertical,
+                        Horizontal = horizontal,
+                        Vertical = !horizontal,
                         TypeId = options.TypeId,
                         InsetMm = options.InsetMm,
                         HorizontalPosition = options.HorizontalPosition,
@@ -159,8 +159,8 @@ public static class RoomDocsDimensions
                     catch (Exception ex)
                     {
                         subtransaction.RollBack();
-                        var target = vertical ? "horizontal" : "vertical";
-                        result.Review.Add(((SpatialElement)room).Number + " / " + view.Name + ": "
+                        var target = horizontal ? "horizontal" : "vertical";
+                        result.Review.Add(room.Number + " / " + view.Name + ": "
                             + target + " dimension skipped — " + ex.Message);
                     }
                 }
@@ -192,7 +192,7 @@ public static class RoomDocsDimensions
                 var points = segments.SelectMany(s => new[] { s.GetCurve().GetEndPoint(0), s.GetCurve().GetEndPoint(1) }).ToList();
                 var right = view.RightDirection; var up = view.UpDirection;
                 double Hc(XYZ p) => p.DotProduct(right); double Vc(XYZ p) => p.DotProduct(up);
-                var wl = points.Min(Hc); var wr = points.Max(Hc); var fl = points.Min(Vc); var hw = points.Max(Vc);
+                var minH = points.Min(Hc); var maxH = points.Max(Hc); var minV = points.Min(Vc); var maxV = points.Max(Vc);
                 var sidesH = new List<Side>(); var sidesV = new List<Side>();
                 foreach (var s in segments)
                 {
@@ -206,7 +206,7 @@ public static class RoomDocsDimensions
                     // A wall running along Up is located by its Right coordinate and bounds the
                     // horizontal dimension, so it goes to sidesH.
                     var axis = verticalWall ? right : up; var coordinate = mid.DotProduct(axis);
-                    var min = verticalWall ? wl : fl; var max = verticalWall ? wr : hw;
+                    var min = verticalWall ? minH : minV; var max = verticalWall ? maxH : maxV;
                     // The tolerance of 0.002 ft is about 0.6 mm. The wall must lie on one of the
                     // outer extents.
                     if (Math.Min(Math.Abs(coordinate - min), Math.Abs(coordinate - max)) > .002)
@@ -225,12 +225,12 @@ public static class RoomDocsDimensions
                 var inset = options.InsetMm / 304.8;
                 // An inside placement needs twice the inset to fit within the span. A 500 mm inset
                 // rejects rooms narrower than 1000 mm.
-                if ((options.Horizontal && Inside(options.HorizontalPosition) && inset * 2 >= hw - fl)
-                    || (options.Vertical && Inside(options.VerticalPosition) && inset * 2 >= wr - wl))
+                if ((options.Horizontal && Inside(options.HorizontalPosition) && inset * 2 >= maxV - minV)
+                    || (options.Vertical && Inside(options.VerticalPosition) && inset * 2 >= maxH - minH))
                     throw new InvalidOperationException("Inset is too large for this room.");
                 // The dimension line lies in the plane through the view origin along the view
                 // direction.
-                var p = view.Origin; var z = p.DotProduct(view.ViewDirection);
+                var z = view.Origin.DotProduct(view.ViewDirection);
                 XYZ At(double x, double y) => right * x + up * y + view.ViewDirection * z;
                 // Existing dimensions are read once. New dimensions are appended so the next pass
                 // and later views see them.
@@ -248,10 +248,10 @@ public static class RoomDocsDimensions
                     var keys = refs.Cast<Reference>().Select(r => r.ConvertToStableRepresentation(doc)).OrderBy(k => k).ToArray();
                     if (dims.Any(d => d.References is not null && d.References.Cast<Reference>().Select(r => r.ConvertToStableRepresentation(doc)).OrderBy(k => k).SequenceEqual(keys)))
                     { ++retained; continue; }
-                    var label = ((SpatialElement)room).Number + " / " + view.Name;
-                    var horizontalPlace = horizontal ? Resolve(view, true, options.HorizontalPosition, fl, hw, inset, result.Review, label) : 0;
-                    var verticalPlace = horizontal ? 0 : Resolve(view, false, options.VerticalPosition, wl, wr, inset, result.Review, label);
-                    var line = horizontal ? Line.CreateBound(At(wl, horizontalPlace), At(wr, horizontalPlace)) : Line.CreateBound(At(verticalPlace, fl), At(verticalPlace, hw));
+                    var label = room.Number + " / " + view.Name;
+                    var horizontalPlace = horizontal ? Resolve(view, true, options.HorizontalPosition, minV, maxV, inset, result.Review, label) : 0;
+                    var verticalPlace = horizontal ? 0 : Resolve(view, false, options.VerticalPosition, minH, maxH, inset, result.Review, label);
+                    var line = horizontal ? Line.CreateBound(At(minH, horizontalPlace), At(maxH, horizontalPlace)) : Line.CreateBound(At(verticalPlace, minV), At(verticalPlace, maxV));
                     var dim = doc.Create.NewDimension(view, line, refs, (DimensionType)doc.GetElement(options.TypeId));
                     // Regenerate is needed before dim.Value can be read.
                     doc.Regenerate();
@@ -265,7 +265,7 @@ public static class RoomDocsDimensions
             catch (Exception ex)
             {
                 transaction.RollBack();
-                result.Review.Add(((SpatialElement)room).Number + " / " + view.Name + ": dimensioning skipped — " + ex.Message);
+                result.Review.Add(room.Number + " / " + view.Name + ": dimensioning skipped — " + ex.Message);
             }
         }
         return result;
@@ -323,16 +323,16 @@ public static class RoomDocsDimensions
                 var at = line.Evaluate(.5, true).DotProduct(right);
                 if (Math.Min(Math.Abs(at - west), Math.Abs(at - east)) > .002)
                     throw new InvalidOperationException("Nonrectangular room: dimension manually.");
-                var faces = HostObjectUtils.GetSideFaces(wall, ShellLayerType.Exterior)
+                var nearest = HostObjectUtils.GetSideFaces(wall, ShellLayerType.Exterior)
                     .Concat(HostObjectUtils.GetSideFaces(wall, ShellLayerType.Interior))
                     .Select(r => new { Reference = r, Face = wall.GetGeometryObjectFromReference(r) as PlanarFace })
                     .Where(f => f.Face is not null && Math.Abs(f.Face.FaceNormal.DotProduct(right)) > .999999)
                     .OrderBy(f => Math.Abs(f.Face!.Origin.DotProduct(right) - at)).FirstOrDefault();
-                if (faces is null || Math.Abs(faces.Face!.Origin.DotProduct(right) - at) > .002)
+                if (nearest is null || Math.Abs(nearest.Face!.Origin.DotProduct(right) - at) > .002)
                     throw new InvalidOperationException("No finished side-wall reference.");
                 // The boundary coordinate, not the face origin, is stored. The face is only
                 // accepted within 0.002 ft of it.
-                sidesH.Add(new Side { Reference = faces.Reference, Position = at });
+                sidesH.Add(new Side { Reference = nearest.Reference, Position = at });
             }
         }
         if (options.Vertical)
@@ -381,7 +381,7 @@ public static class RoomDocsDimensions
             var refs = new ReferenceArray(); refs.Append(sides.First().Reference); refs.Append(sides.Last().Reference);
             var keys = refs.Cast<Reference>().Select(r => r.ConvertToStableRepresentation(doc)).OrderBy(k => k).ToArray();
             if (dims.Any(d => d.References is not null && d.References.Cast<Reference>().Select(r => r.ConvertToStableRepresentation(doc)).OrderBy(k => k).SequenceEqual(keys))) { ++retained; continue; }
-            var label = ((SpatialElement)room).Number + " / " + view.Name;
+            var label = room.Number + " / " + view.Name;
             var horizontalPlace = horizontal ? Resolve(view, true, options.HorizontalPosition, bottom, top, inset, review, label) : 0;
             var verticalPlace = horizontal ? 0 : Resolve(view, false, options.VerticalPosition, west, east, inset, review, label);
             var line = horizontal ? Line.CreateBound(At(west, horizontalPlace), At(east, horizontalPlace)) : Line.CreateBound(At(verticalPlace, bottom), At(verticalPlace, top));

@@ -45,14 +45,13 @@ public static class RoomDocsIcons
                 string stroke = (string?)element.Attribute("stroke") ?? "#ffffff";
                 double width = (double?)element.Attribute("stroke-width") ?? 1.8;
                 Brush? fillBrush = fill == "none" ? null : new SolidColorBrush((Color)ColorConverter.ConvertFromString(fill)!);
-                Pen? penML = stroke == "none" ? null : new Pen(new SolidColorBrush((Color)ColorConverter.ConvertFromString(stroke)!), width);
-                if (penML != null)
+                Pen? pen = stroke == "none" ? null : new Pen(new SolidColorBrush((Color)ColorConverter.ConvertFromString(stroke)!), width);
+                if (pen != null)
                 {
                     // Only "miter" selects mitred joins. Any other value gives round joins.
-                    penML.LineJoin = (string?)element.Attribute("stroke-linejoin") == "miter" ? PenLineJoin.Miter : PenLineJoin.Round;
-                    penML.StartLineCap = penML.EndLineCap = PenLineCap.Round;
+                    pen.LineJoin = (string?)element.Attribute("stroke-linejoin") == "miter" ? PenLineJoin.Miter : PenLineJoin.Round;
+                    pen.StartLineCap = pen.EndLineCap = PenLineCap.Round;
                 }
-                Pen? pen = penML;
                 context.DrawGeometry(fillBrush, pen, Geometry.Parse((string)element.Attribute("d")!));
             }
             context.Pop();

@@ -46,7 +46,7 @@ namespace Interior_View_Generator
         {
             private Action undo;
             internal Scope(Action undo) { this.undo = undo; }
-            public void Dispose() { var a = undo; undo = null; if (a != null) { a(); } }
+            public void Dispose() { var pending = undo; undo = null; if (pending != null) { pending(); } }
         }
     }
 }

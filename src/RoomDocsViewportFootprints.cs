@@ -45,9 +45,9 @@ namespace Interior_View_Generator
                         }
                         XYZ originalCenter = null;
                         if (TryMeasureVisualFootprint(doc, viewport, view.Revit_View, min, max, title,
-                            out XYZ corrected, out XYZ correctedMax, out XYZ measuredCenter))
+                            out XYZ correctedMin, out XYZ correctedMax, out XYZ measuredCenter))
                         {
-                            min = corrected;
+                            min = correctedMin;
                             max = correctedMax;
                             originalCenter = measuredCenter;
                         }
