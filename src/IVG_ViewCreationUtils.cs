@@ -163,13 +163,11 @@ namespace Interior_View_Generator
             var sk = doc.GetElement(skIds[0]) as Sketch;
             var all = sk.GetAllElements();
 
-            int changed = 0;
             foreach (ElementId id in all)
             {
                 var curve = doc.GetElement(id) as CurveElement;
                 if (curve?.GeometryCurve == null) continue;
                 try { curve.LineStyle = newStyle; } catch { /* some styles may refuse */ }
-                changed++;
             }
 
             // tiny land-it edit to force downstream refresh if needed
@@ -1710,7 +1708,6 @@ namespace Interior_View_Generator
             double roomElevationBottom = bbox.Min.Z;
 
             // Create Elevation Views for each boundary segment
-            int viewNumberCounter = 1;
             bool firstNewRow = true;
             int runningNumber = 1;
             foreach (var segs in boundarySegments)
@@ -1754,8 +1751,6 @@ namespace Interior_View_Generator
                         elev.ViewTemplateId = creationType.ViewTemplate?.Id ?? ElementId.InvalidElementId;
                         string roomNumber = room.get_Parameter(BuiltInParameter.ROOM_NUMBER).AsString();
                         string roomName = room.get_Parameter(BuiltInParameter.ROOM_NAME).AsString();
-                        string roomInitials = GetRoomInitials(roomName);
-                        string viewName = $"{roomInitials}{roomNumber}-ELEVATION {viewNumberCounter:D2}";
                         elev.Name = ConstructViewName(room, creationType, doc, runningNumber, IVG_Parameters.IVG_Views);
 
                         doc.Regenerate();
@@ -1783,7 +1778,6 @@ namespace Interior_View_Generator
                         firstNewRow = false;
 
                         createdViews.Add(result);
-                        viewNumberCounter++;
                         runningNumber++;
                     }
                 }
