@@ -11,7 +11,7 @@ namespace Interior_View_Generator
     /// </summary>
     public class ClipperAdditions
     {
-        private const double CentimetresPerFoot = 30.48;
+        internal const double CentimetresPerFoot = 30.48;
         private double z;
 
         public IntPoint GetIntPoint(XYZ point)

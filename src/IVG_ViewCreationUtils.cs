@@ -2532,10 +2532,9 @@ namespace Interior_View_Generator
                     ? 0.0
                     : IVG_Parameters.Offset_Frame;
 
-                const double centimetresPerFoot = 30.48;
                 // Feet times 30.48 is the same length in centimetres. For example, 30 cm plus an
                 // Offset_Frame of 20 gives 1.6404 ft and then 50.0.
-                double clipperOffset = UnitUtils.ConvertToInternalUnits(cutOffset + addExtra, UnitTypeId.Centimeters) * centimetresPerFoot;
+                double clipperOffset = UnitUtils.ConvertToInternalUnits(cutOffset + addExtra, UnitTypeId.Centimeters) * ClipperAdditions.CentimetresPerFoot;
                 if (System.Math.Abs(clipperOffset) > 0.000001)
                 {
                     // ensure CCW
